@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace PirnterUtility
+{
+    public partial class EnqueryBTMAC : Window
+    {
+        /// <summary>
+        /// Display-only window with a read-only BT MAC box. This file does not fill it.
+        /// </summary>
+        public EnqueryBTMAC()
+        {
+            InitializeComponent();
+        }
+    }
+}
