@@ -7,14 +7,10 @@ using System.Windows.Media;
 using PirnterUtility.Tool;
 using System.Windows.Threading;
 using System.IO.Ports;
-using PirnterUtility.Data;
 using InTheHand.Net;
 using InTheHand.Net.Bluetooth;
 using InTheHand.Net.Sockets;
-using PirnterUtility.Sockets;
 using Microsoft.Win32;
-using PirnterUtility.MessageBoxPages;
-using PirnterUtility.LoadingPages;
 
 namespace PirnterUtility
 {

@@ -16,9 +16,8 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using WPFToolkit.MessageDialog;
-using static PirnterUtility.Struct.CommInterfaceSetting;
-using static PirnterUtility.Struct.SystemSettings;
+using PirnterUtility.Struct.CommInterfaceSetting;
+using PirnterUtility.Struct.SystemSettings;
 
 namespace PirnterUtility
 {

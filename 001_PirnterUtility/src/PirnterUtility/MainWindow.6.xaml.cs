@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using PirnterUtility.Struct.SystemSettings;
 using PirnterUtility.Struct.GenericSettings;
 using PirnterUtility.Struct.CommInterfaceSetting;
-using PirnterUtility.XML;
 using System.IO;
 using PirnterUtility.Tool;
 using System.Runtime.InteropServices;
@@ -59,9 +58,9 @@ namespace PirnterUtility
             }
             else
             {
-                // With nothing read back, fields start at zero. 324 bytes gives 81 four-byte
-                // slots, indexes 0 to 80.
-                GNData = new byte[324];
+                // With nothing read back, fields start at zero. 328 bytes gives 82 four-byte
+                // slots, indexes 0 to 81.
+                GNData = new byte[328];
             }
 
             int CutNumber = 0;
@@ -195,8 +194,8 @@ namespace PirnterUtility
             }
             if (Config.isReverseSensorChanged)
             {
-                // The byte offset is 81*4 = 324, which is one past the end of the 324-byte default
-                // buffer. With a fresh buffer this write throws IndexOutOfRangeException.
+                // The byte offset is 81*4 = 324, the last slot of the 328-byte default buffer,
+                // where SetGNColumnData reads the reverse sensor back.
                 chageToGNData(81, ReverseSensorCom.SelectedIndex);
             }
             // The flags are cleared before the packet is sent, so a failed send does not re-mark

@@ -13,7 +13,6 @@ using System.Windows.Threading;
 using System.Resources;
 using Microsoft.Win32;
 
-using Lecode.WPF.Controls;
 using System.Timers;
 
 

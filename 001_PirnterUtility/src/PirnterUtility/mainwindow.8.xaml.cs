@@ -623,14 +623,14 @@ namespace PirnterUtility
 
 
 
-            // The radio is made connectable before discovery. PrimaryRadio is null when no
+            // The radio is made connectable before discovery. BluetoothRadio.Default is null when no
             // supported Bluetooth radio is present, and this line then throws.
-            BluetoothRadio.PrimaryRadio.Mode = RadioMode.Connectable;
+            BluetoothRadio.Default.Mode = RadioMode.Connectable;
             // The message box blocks until it is closed, so discovery starts only after the user
             // acknowledges it. DiscoverDevices then blocks the calling thread until the search
             // ends.
             MessageBox.Show(this.FindResource("BTSearch") as string);
-            return btClien.DiscoverDevices();
+            return btClien.DiscoverDevices().ToArray();
 
 
         }
