@@ -342,6 +342,7 @@ namespace PirnterUtility
         {
             WifiSearch widowWifiSearch = new WifiSearch();
             widowInitial(widowWifiSearch);
+            ConnectType_SelectionChanged(WIFIRadio, null);
         }
         //Connect Setting
         private void ConnectSettingBtn_Click(object sender, RoutedEventArgs e)
@@ -360,6 +361,7 @@ namespace PirnterUtility
         {
             UDPSearch widowUDPSearch = new UDPSearch();
             widowInitial(widowUDPSearch);
+            ConnectType_SelectionChanged(EthernetRadio, null);
         }
 
 

@@ -229,20 +229,30 @@ namespace PirnterUtility
             CuttedCountTxt = AddTo(infoPanel, new TextBox());
             DPITxt = AddTo(infoPanel, new TextBox());
             UpdatePIBtn = AddButton(infoPanel, UpdatPIButton_Click);
+            UpdatePIBtn.Content = "Update";
             header.Children.Add(infoPanel);
 
             var connectPanel = Row();
             USBRadio = AddRadio(connectPanel);
+            USBRadio.Content = "USB";
             RS232Radio = AddRadio(connectPanel);
+            RS232Radio.Content = "RS232";
             EthernetRadio = AddRadio(connectPanel);
+            EthernetRadio.Content = "Ethernet";
             WIFIRadio = AddRadio(connectPanel);
+            WIFIRadio.Content = "Wi-Fi";
             DeviceSelect = AddComboBox(connectPanel, Device_SelectionChanged);
             ConnectSettingBtn = AddButton(connectPanel, ConnectSettingBtn_Click);
+            ConnectSettingBtn.Content = "Port Settings";
             ScanDeviceBtn = AddButton(connectPanel, ScanDeviceBtn_Click);
+            ScanDeviceBtn.Content = "Search";
             ScanEthernetBtn = AddButton(connectPanel, ScanEthernetBtn_Click);
+            ScanEthernetBtn.Content = "Search";
             UnitCom = AddComboBox(connectPanel, UnitCom_SelectionChanged);
             UnitChageToolBtn = AddButton(connectPanel, UnitChageToolBtn_Click);
+            UnitChageToolBtn.Content = "Unit Converter";
             language = AddComboBox(connectPanel, Language_SelectionChanged);
+            language.ItemsSource = PirnterUtility.Tool.ListItems.getLanguageList();
             AddButton(connectPanel, AboutButton_Click).Content = "About";
             AddButton(connectPanel, ExitButton_Click).Content = "Exit";
             header.Children.Add(connectPanel);
@@ -292,16 +302,23 @@ namespace PirnterUtility
             ReverseSensorCom = AddComboBox(GNPanelRight, GNCombobox_SelectionChanged);
             var gnButtons = Row();
             DefalutGNBtn = AddButton(gnButtons, DefalutGNBtn_Click);
+            DefalutGNBtn.Content = "Default";
             ReadGNBtn = AddButton(gnButtons, ReadConfigurationButton_Click);
+            ReadGNBtn.Content = "Read";
             WriteGNBtn = AddButton(gnButtons, CompleteSettingButton_Click);
+            WriteGNBtn.Content = "Write";
             tabs.Items.Add(CreateTab("General", null, gnButtons, gnLabels, GNPanelLeft, gnRightLabels, GNPanelRight));
 
             // System settings
             var sysLabels = new StackPanel();
             AutoEmulateLab = AddTo(sysLabels, new Label());
+            AutoEmulateLab.Content = "Auto Emulation";
             EmulateTypeLab = AddTo(sysLabels, new Label());
+            EmulateTypeLab.Content = "Emulation";
             StorageDevLab = AddTo(sysLabels, new Label());
+            StorageDevLab.Content = "Storage Device";
             AutoRunFileLab = AddTo(sysLabels, new Label());
+            AutoRunFileLab.Content = "Auto Run File";
             SysPanelLeft = new StackPanel();
             AutoEmulateCom = AddComboBox(SysPanelLeft, AutoEmulateCom_SelectionChanged);
             EmulationTypeCom = AddComboBox(SysPanelLeft, null);
@@ -309,9 +326,13 @@ namespace PirnterUtility
             AutoRunFileTxt = AddTo(SysPanelLeft, new TextBox());
             var sysRightLabels = new StackPanel();
             CharBitLab = AddTo(sysRightLabels, new Label());
+            CharBitLab.Content = "Character Bits";
             CodePageLab = AddTo(sysRightLabels, new Label());
+            CodePageLab.Content = "Code Page";
             KbdLanLab = AddTo(sysRightLabels, new Label());
+            KbdLanLab.Content = "Keyboard Language";
             LcdLanLab = AddTo(sysRightLabels, new Label());
+            LcdLanLab.Content = "LCD Language";
             SysPanelRight = new StackPanel();
             CharBitCom = AddComboBox(SysPanelRight, CharBitCom_Selected);
             CodePageCom = AddComboBox(SysPanelRight, null);
@@ -319,50 +340,73 @@ namespace PirnterUtility
             LcdLanCom = AddComboBox(SysPanelRight, null);
             var sysButtons = Row();
             DefaultSysBtn = AddButton(sysButtons, DefaultSysBtn_Click);
+            DefaultSysBtn.Content = "Default";
             ReadSysBtn = AddButton(sysButtons, ReadSysBtn_Click);
+            ReadSysBtn.Content = "Read";
             SetSysBtn = AddButton(sysButtons, SetSysBtn_Click);
+            SetSysBtn.Content = "Set";
             tabs.Items.Add(CreateTab("System", null, sysButtons, sysLabels, SysPanelLeft, sysRightLabels, SysPanelRight));
 
             // Sensor settings
             var sensorLabels = new StackPanel();
             AutoSeeLevelLab = AddTo(sensorLabels, new Label());
+            AutoSeeLevelLab.Content = "See-through Sensor";
             ManSeeReadLevelLab = AddTo(sensorLabels, new Label());
+            ManSeeReadLevelLab.Content = "See-through Read Level";
             ManSeeEmitLevelLab = AddTo(sensorLabels, new Label());
+            ManSeeEmitLevelLab.Content = "See-through Emit Level";
             SensorPanelLeft = new StackPanel();
             AutoSeeLevelCom = AddComboBox(SensorPanelLeft, SensorCombobox_SelectionChanged);
             ManSeeReadLevelCom = AddComboBox(SensorPanelLeft, SensorCombobox_SelectionChanged);
             ManSeeEmitLevelCom = AddComboBox(SensorPanelLeft, SensorCombobox_SelectionChanged);
             var sensorRightLabels = new StackPanel();
             AutoRefLevelLab = AddTo(sensorRightLabels, new Label());
+            AutoRefLevelLab.Content = "Reflective Sensor";
             ManRefReadLevelLab = AddTo(sensorRightLabels, new Label());
+            ManRefReadLevelLab.Content = "Reflective Read Level";
             ManRefEmitLevelLab = AddTo(sensorRightLabels, new Label());
+            ManRefEmitLevelLab.Content = "Reflective Emit Level";
             SensorPanelRight = new StackPanel();
             AutoRefLevelCom = AddComboBox(SensorPanelRight, SensorCombobox_SelectionChanged);
             ManRefReadLevelCom = AddComboBox(SensorPanelRight, SensorCombobox_SelectionChanged);
             ManRefEmitLevelCom = AddComboBox(SensorPanelRight, SensorCombobox_SelectionChanged);
             var sensorButtons = Row();
             DefaultSensorBtn = AddButton(sensorButtons, DefaultSensorBtn_Click);
+            DefaultSensorBtn.Content = "Default";
             ReadSensorBtn = AddButton(sensorButtons, ReadSensorBtn_Click);
+            ReadSensorBtn.Content = "Read";
             SetSensorBtn = AddButton(sensorButtons, SetSensorBtn_Click);
+            SetSensorBtn.Content = "Set";
             tabs.Items.Add(CreateTab("Sensor", null, sensorButtons, sensorLabels, SensorPanelLeft, sensorRightLabels, SensorPanelRight));
 
             // Wi-Fi settings
             var wifiTop = Row();
             WifiDeviceImg = AddTo(wifiTop, new Image());
             WifiStatusLabel = AddTo(wifiTop, new Label());
+            WifiStatusLabel.Content = "Not ready";
             UpdatePI_W = AddButton(wifiTop, UpdatePI_W_Click);
+            UpdatePI_W.Content = "Update";
             WifiModeCome = AddComboBox(wifiTop, WifiMode_SelectionChanged);
             WifiConnectImg = AddTo(wifiTop, new Image());
             WifiConnectLabel = AddTo(wifiTop, new Label());
+            WifiConnectLabel.Content = "Disconnected";
             SSIDNoteLabel = AddTo(wifiTop, new Label());
+            SSIDNoteLabel.Content = "Test the AP SSID:";
             SearchAPBtn = AddButton(wifiTop, SearchAPBtn_Click);
+            SearchAPBtn.Content = "Test AP";
             var wifiLabels = new StackPanel();
             APNameLabel = AddTo(wifiLabels, new Label());
+            APNameLabel.Content = "AP Name";
             APSSIDLabel = AddTo(wifiLabels, new Label());
+            APSSIDLabel.Content = "AP SSID";
             AuthLabel = AddTo(wifiLabels, new Label());
+            AuthLabel.Content = "Authentication";
             IPModeLabel = AddTo(wifiLabels, new Label());
+            IPModeLabel.Content = "IP Mode";
             PrinterNameLabel = AddTo(wifiLabels, new Label());
+            PrinterNameLabel.Content = "Printer Name";
             PortNumberLabel = AddTo(wifiLabels, new Label());
+            PortNumberLabel.Content = "Port Number";
             WifiPanelLeft = new StackPanel();
             APNameTxt = AddTo(WifiPanelLeft, new TextBox());
             APSSIDTxt = AddTo(WifiPanelLeft, new TextBox());
@@ -372,10 +416,15 @@ namespace PirnterUtility
             PortNoTxt = AddLimitedTextBox(WifiPanelLeft, NumberWithoutDotValidationTextBox, false);
             var wifiRightLabels = new StackPanel();
             EncryLabel = AddTo(wifiRightLabels, new Label());
+            EncryLabel.Content = "Encryption";
             PwdLabel = AddTo(wifiRightLabels, new Label());
+            PwdLabel.Content = "Password";
             IPAddressLabel = AddTo(wifiRightLabels, new Label());
+            IPAddressLabel.Content = "IP Address";
             GatewayLabel = AddTo(wifiRightLabels, new Label());
+            GatewayLabel.Content = "Gateway";
             MaskLabel = AddTo(wifiRightLabels, new Label());
+            MaskLabel.Content = "Subnet Mask";
             WifiPanelRight = new StackPanel();
             EncrypCom = AddComboBox(WifiPanelRight, null);
             PwdTxt = AddTo(WifiPanelRight, new TextBox());
@@ -384,24 +433,34 @@ namespace PirnterUtility
             MaskTxt = AddTo(WifiPanelRight, new IPAddrBox());
             var wifiButtons = Row();
             DefaultWIFIBtn = AddButton(wifiButtons, DefaultWIFIBtn_Click);
+            DefaultWIFIBtn.Content = "Default";
             LoadWIFIBtn = AddButton(wifiButtons, LoadWIFIBtn_Click);
+            LoadWIFIBtn.Content = "Load";
             WriteWIFIBtn = AddButton(wifiButtons, WriteWIFIBtn_Click);
+            WriteWIFIBtn.Content = "Write";
             tabs.Items.Add(CreateTab("Wi-Fi", wifiTop, wifiButtons, wifiLabels, WifiPanelLeft, wifiRightLabels, WifiPanelRight));
 
             // Bluetooth settings
             var blueTop = Row();
             BlueDeviceImg = AddTo(blueTop, new Image());
             BluetoothStatusLabel = AddTo(blueTop, new Label());
+            BluetoothStatusLabel.Content = "Not ready";
             UpdatePI_B = AddButton(blueTop, UpdatePI_B_Click);
+            UpdatePI_B.Content = "Update";
             var bluePanel = new StackPanel();
             BlueNameTxt = AddLimitedTextBox(bluePanel, NumberAndLetterValidationTextBox, false);
             BluePinTxt = AddLimitedTextBox(bluePanel, NumberWithoutDotValidationTextBox, false);
             QueryBTMacBtn = AddButton(bluePanel, QueryBTMacBtn_Click);
+            QueryBTMacBtn.Content = "Query MAC";
             CompareBTBtn = AddButton(bluePanel, CompareBTBtn_Click);
+            CompareBTBtn.Content = "Compare Name";
             var blueButtons = Row();
             DefaultBlueBtn = AddButton(blueButtons, DefaultBlueBtn_Click);
+            DefaultBlueBtn.Content = "Default";
             LoadBlueBtn = AddButton(blueButtons, LoadBlueBtn_Click);
+            LoadBlueBtn.Content = "Load";
             WriteBlueBtn = AddButton(blueButtons, WriteBlueBtn_Click);
+            WriteBlueBtn.Content = "Write";
             tabs.Items.Add(CreateTab("Bluetooth", blueTop, blueButtons, bluePanel));
 
             // Serial port settings
@@ -414,57 +473,88 @@ namespace PirnterUtility
             StopBitsCom = AddComboBox(RS232PanelRight, null);
             var rs232Buttons = Row();
             DefaultRS232Btn = AddButton(rs232Buttons, DefaultRS232Btn_Click);
+            DefaultRS232Btn.Content = "Default";
             ReadRS232Btn = AddButton(rs232Buttons, ReadRS232Btn_Click);
+            ReadRS232Btn.Content = "Read";
             SetRS232Btn = AddButton(rs232Buttons, SetRS232Btn_Click);
+            SetRS232Btn.Content = "Set";
             tabs.Items.Add(CreateTab("RS232", null, rs232Buttons, RS232PanelLeft, RS232PanelRight));
 
             // Ethernet settings
             var etherTop = Row();
             EtherDeviceImg = AddTo(etherTop, new Image());
             EthernetStatusLabel = AddTo(etherTop, new Label());
+            EthernetStatusLabel.Content = "Not ready";
             UpdatePI_E = AddButton(etherTop, UpdatePI_E_Click);
+            UpdatePI_E.Content = "Update";
             NetMacAddLabel = AddTo(etherTop, new Label());
+            NetMacAddLabel.Content = "MAC Address";
             SearchDHCPIPBtn = AddButton(etherTop, SearchDHCPIPBtn_Click);
+            SearchDHCPIPBtn.Content = "Query IP";
             EthernetPanelLeft = new StackPanel();
             NetIPModeCome = AddComboBox(EthernetPanelLeft, NetIPModeCome_SelectionChanged);
             NetPrinterNameTxt = AddTo(EthernetPanelLeft, new TextBox());
             NetPortNoTxt = AddLimitedTextBox(EthernetPanelLeft, NumberWithoutDotValidationTextBox, false);
             var etherRightLabels = new StackPanel();
             NetIPLabel = AddTo(etherRightLabels, new Label());
+            NetIPLabel.Content = "IP Address";
             NetGatewayLabel = AddTo(etherRightLabels, new Label());
+            NetGatewayLabel.Content = "Gateway";
             NetMaskLabel = AddTo(etherRightLabels, new Label());
+            NetMaskLabel.Content = "Subnet Mask";
             EthernetPanelRight = new StackPanel();
             NetIPTxt = AddTo(EthernetPanelRight, new IPAddrBox());
             NetGatewayTxt = AddTo(EthernetPanelRight, new IPAddrBox());
             NetMaskTxt = AddTo(EthernetPanelRight, new IPAddrBox());
             var etherButtons = Row();
             DefaultNetSettingBtn = AddButton(etherButtons, DefaultNetSettingBtn_Click);
+            DefaultNetSettingBtn.Content = "Default";
             ReadNetBtn = AddButton(etherButtons, ReadNetBtn_Click);
+            ReadNetBtn.Content = "Read";
             WriteNetBtn = AddButton(etherButtons, WriteNetBtn_Click);
+            WriteNetBtn.Content = "Write";
             tabs.Items.Add(CreateTab("Ethernet", etherTop, etherButtons, EthernetPanelLeft, etherRightLabels, EthernetPanelRight));
 
             // Tools
             var toolsPanel = new WrapPanel();
             LoadFileBtn = AddButton(toolsPanel, LoadFileBtn_Click);
+            LoadFileBtn.Content = "Load Settings";
             SaveFileBtn = AddButton(toolsPanel, SaveFileBtn_Click);
+            SaveFileBtn.Content = "Save Settings";
             FactoryDefaultBtn = AddButton(toolsPanel, FactoryDefaultBtn_Click);
+            FactoryDefaultBtn.Content = "Factory Default";
             PrintTestPageBtn = AddButton(toolsPanel, PrintTestPageBtn_Click);
+            PrintTestPageBtn.Content = "Print Test Page";
             RTCBtn = AddButton(toolsPanel, RTCBtn_Click);
+            RTCBtn.Content = "Set Clock";
             CutForwardBtn = AddButton(toolsPanel, CutForwardBtn_Click);
+            CutForwardBtn.Content = "Cut Forward";
             CutBackwardBtn = AddButton(toolsPanel, CutBackwardBtn_Click);
+            CutBackwardBtn.Content = "Cut Backward";
             QueryBasBtn = AddButton(toolsPanel, QueryBasBtn_Click);
+            QueryBasBtn.Content = "Query BAS";
             EnableMStorageBtn = AddButton(toolsPanel, EnableMStorageBtn_Click);
+            EnableMStorageBtn.Content = "Enable Mass Storage";
             DiskCom = AddComboBox(toolsPanel, DiskCom_SelectionChanged);
             FormatDiskBtn = AddButton(toolsPanel, FormatDiskBtn_Click);
+            FormatDiskBtn.Content = "Format Disk";
             GetDiskInfoBtn = AddButton(toolsPanel, GetDiskInfoBtn_Click);
+            GetDiskInfoBtn.Content = "Disk Info";
             var commandPanel = Row();
             CommandContentTxt = AddTo(commandPanel, new TextBox());
             SendCommandBtn = AddButton(commandPanel, SendCommandBtn_Click);
+            SendCommandBtn.Content = "Send Command";
             SendFileBtn = AddButton(commandPanel, SendFileBtn_Click);
+            SendFileBtn.Content = "Send File";
             tabs.Items.Add(CreateTab("Tools", toolsPanel, commandPanel));
 
             root.Children.Add(tabs);
             Content = root;
+
+            // The handlers tell controls apart by Name, which XAML would set from x:Name.
+            foreach (var field in GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+                if (field.GetValue(this) is FrameworkElement element)
+                    element.Name = field.Name;
         }
 
         private static StackPanel Row()

@@ -11,9 +11,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using Link.WPF.Toolkit;
 using Microsoft.Win32;
-using PirnterUtility.Command;
 using PirnterUtility.Models;
-using PirnterUtility.Models.Dao;
 using PirnterUtility.Struct;
 using PirnterUtility.Struct.CommInterfaceSetting;
 using PirnterUtility.Struct.GenericSettings;
@@ -35,6 +33,7 @@ namespace PirnterUtility {
             InitializeComponent();
             setDefaultLanguage();
             viewmodel = new DeviceViewModel();
+            DeviceSelect.ItemsSource = viewmodel.Device;
             DataContext = viewmodel;
 
             OperatingSystem osInfo = System.Environment.OSVersion;
@@ -154,6 +153,8 @@ namespace PirnterUtility {
             bautRate.Add(115200);
             BaudRateCom.ItemsSource = bautRate;
 
+            UnitCom.ItemsSource = PirnterUtility.Tool.ListItems.getUnitList();
+
             // Setting the index fires UnitCom_SelectionChanged while unitType is still null. The
             // null checks in cases 0 and 1 then skip conversion, and the starting unit simply
             // becomes "mm".
@@ -164,6 +165,45 @@ namespace PirnterUtility {
             EmulationTypeCom.ItemsSource = PirnterUtility.Tool.ListItems.getEmulationList();
 
             KBDLanCom.ItemsSource = PirnterUtility.Tool.ListItems.getKBDCountryList();
+
+            ThermalModeCom.ItemsSource = PirnterUtility.Tool.ListItems.getThermalModeList();
+            LabelTypeCom.ItemsSource = PirnterUtility.Tool.ListItems.getLabelTypeList();
+            TypeCom.ItemsSource = PirnterUtility.Tool.ListItems.getSensorTypeList();
+            DirectionCom.ItemsSource = PirnterUtility.Tool.ListItems.getDirectionList();
+            MirrorCom.ItemsSource = PirnterUtility.Tool.ListItems.getOffOnList();
+            DrawReverseCom.ItemsSource = PirnterUtility.Tool.ListItems.getOffOnList();
+            OnDemandCom.ItemsSource = PirnterUtility.Tool.ListItems.getOffOnList();
+            ReverseSensorCom.ItemsSource = PirnterUtility.Tool.ListItems.getOffOnList();
+            CoverCloseAutoFeedCom.ItemsSource = PirnterUtility.Tool.ListItems.getOffOnList();
+            CutActionCom.ItemsSource = PirnterUtility.Tool.ListItems.getOffOnList();
+            CutModeCom.ItemsSource = PirnterUtility.Tool.ListItems.getCutModeList();
+            PostPrintActionCom.ItemsSource = PirnterUtility.Tool.ListItems.getPostPrintActionList();
+
+            // Emit levels run from 1 to 15 and are sent as index + 1; read levels run from 0 to
+            // 15 and are sent as the index itself.
+            AutoSeeLevelCom.ItemsSource = PirnterUtility.Tool.ListItems.getSensorModeList();
+            AutoRefLevelCom.ItemsSource = PirnterUtility.Tool.ListItems.getSensorModeList();
+            ManSeeEmitLevelCom.ItemsSource = PirnterUtility.Tool.ListItems.getEmitLevelList();
+            ManRefEmitLevelCom.ItemsSource = PirnterUtility.Tool.ListItems.getEmitLevelList();
+            ManSeeReadLevelCom.ItemsSource = PirnterUtility.Tool.ListItems.getReadLevelList();
+            ManRefReadLevelCom.ItemsSource = PirnterUtility.Tool.ListItems.getReadLevelList();
+
+            AutoEmulateCom.ItemsSource = PirnterUtility.Tool.ListItems.getOffOnList();
+            StorageDeveCom.ItemsSource = PirnterUtility.Tool.ListItems.getStorageList();
+            DiskCom.ItemsSource = PirnterUtility.Tool.ListItems.getStorageList();
+            LcdLanCom.ItemsSource = PirnterUtility.Tool.ListItems.getLcdLanguageList();
+
+            // The Wi-Fi IP mode lists DHCP first and the Ethernet one lists Static IP first.
+            WifiModeCome.ItemsSource = PirnterUtility.Tool.ListItems.getWifiModeList();
+            AuthCom.ItemsSource = PirnterUtility.Tool.ListItems.getAuthList();
+            EncrypCom.ItemsSource = PirnterUtility.Tool.ListItems.getEncryptList();
+            IPModeCome.ItemsSource = PirnterUtility.Tool.ListItems.getWifiIPModeList();
+            NetIPModeCome.ItemsSource = PirnterUtility.Tool.ListItems.getNetIPModeList();
+
+            ParityCom.ItemsSource = PirnterUtility.Tool.ListItems.getParityList();
+            FlowControlCom.ItemsSource = PirnterUtility.Tool.ListItems.getFlowControlList();
+            DatabitsCom.ItemsSource = PirnterUtility.Tool.ListItems.getDataBitsList();
+            StopBitsCom.ItemsSource = PirnterUtility.Tool.ListItems.getStopBitsList();
         }
 
         private void UnitCom_SelectionChanged(object sender, SelectionChangedEventArgs e) {

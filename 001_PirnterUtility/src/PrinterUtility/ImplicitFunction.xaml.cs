@@ -69,6 +69,22 @@ namespace PrinterUtility
 
         private void SaveADCBtn_Click(object sender, RoutedEventArgs e)
         {
+            switch (DeviceType)
+            {
+                case "USB":
+                        USBConnectAndSendCmd("Set", "&TEST,WRITE,U,GAPADCFILE\r\n", null, false);
+                    break;
+                case "RS232":
+                        SerialPortConnect("Set", "&TEST,WRITE,R,GAPADCFILE\r\n", null, false);
+                    break;
+                case "WIFI":
+                        SocketConnectAndSendCmd("W", "Set", "&TEST,WRITE,W,GAPADCFILE\r\n", null, false);
+                    break;
+                case "Ethernet":
+                        SocketConnectAndSendCmd("E", "Set", "&TEST,WRITE,E,GAPADCFILE\r\n", null, false);
+                    break;
+
+            }
         }
 
         /// <summary>

@@ -78,6 +78,99 @@ namespace PirnterUtility.Tool
             return new List<string> { "USA", "Canadian-French", "Spanish(Latin America)", "Dutch", "Belgian", "French(France)", "Spanish(Spain)", "Hungarian", "Yugoslavian", "Italian", "Switzerland", "Slovak", "United Kingdom", "Danish", "Swedish", "Norwegian", "Polish", "German", "Brazil", "English(International)", "Portuguese", "Finnish" };
         }
 
+        public static List<string> getUnitList()
+        {
+            return new List<string> { "dot", "mm", "cm", "inch" };
+        }
+        public static List<string> getLanguageList()
+        {
+            return new List<string> { "繁體中文", "简体中文", "English" };
+        }
+        public static List<string> getThermalModeList()
+        {
+            return new List<string> { "Direct Thermal", "Thermal Transfer" };
+        }
+        public static List<string> getLabelTypeList()
+        {
+            return new List<string> { "Gap", "Black Line", "Continuous" };
+        }
+        public static List<string> getSensorTypeList()
+        {
+            return new List<string> { "See-through", "Reflective" };
+        }
+        public static List<string> getDirectionList()
+        {
+            return new List<string> { "Forward", "Backward" };
+        }
+        public static List<string> getOffOnList()
+        {
+            return new List<string> { "Off", "On" };
+        }
+        public static List<string> getCutModeList()
+        {
+            return new List<string> { "Full Cut", "Partial Cut" };
+        }
+        public static List<string> getPostPrintActionList()
+        {
+            return new List<string> { "None", "Tear", "Peel", "Cut" };
+        }
+        public static List<string> getSensorModeList()
+        {
+            return new List<string> { "Manual", "Auto" };
+        }
+        public static List<int> getEmitLevelList()
+        {
+            return new List<int> { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 };
+        }
+        public static List<int> getReadLevelList()
+        {
+            return new List<int> { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 };
+        }
+        public static List<string> getStorageList()
+        {
+            return new List<string> { "DRAM", "Flash", "NAND" };
+        }
+        public static List<string> getLcdLanguageList()
+        {
+            return new List<string> { "English", "繁體中文", "简体中文" };
+        }
+        public static List<string> getWifiModeList()
+        {
+            return new List<string> { "AP", "Station" };
+        }
+        public static List<string> getAuthList()
+        {
+            return new List<string> { "WPA-PSK", "WPA2-PSK" };
+        }
+        public static List<string> getEncryptList()
+        {
+            return new List<string> { "TKIP", "AES" };
+        }
+        public static List<string> getWifiIPModeList()
+        {
+            return new List<string> { "DHCP", "Static IP" };
+        }
+        public static List<string> getNetIPModeList()
+        {
+            return new List<string> { "Static IP", "DHCP" };
+        }
+        public static List<string> getParityList()
+        {
+            return new List<string> { "None", "Odd", "Even" };
+        }
+        public static List<string> getFlowControlList()
+        {
+            return new List<string> { "None", "XOn/XOff", "RTS/CTS" };
+        }
+        public static List<int> getDataBitsList()
+        {
+            return new List<int> { 7, 8 };
+        }
+        public static List<int> getStopBitsList()
+        {
+            return new List<int> { 1, 2 };
+        }
+
         public static Dictionary<int, string> getUSBIDList()
         {
             return new Dictionary<int, string>

@@ -1,0 +1,22 @@
+using System.Reflection;
+using System.Windows;
+
+namespace PirnterUtility
+{
+    public partial class about_widow : Window
+    {
+        /// <summary>
+        /// The version shown is the one built into this assembly.
+        /// </summary>
+        public about_widow()
+        {
+            InitializeComponent();
+            VersionTxt.Text = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+        }
+
+        private void OKBtn_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+    }
+}
