@@ -11,6 +11,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.IO;
 using FWTool.Tool;
+using PirnterUtility.Tool;
 using System.IO.Ports;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
@@ -592,7 +593,7 @@ namespace FWTool
                         headerInfoData[i] = binData[i];
                     }
 
-                    HIData = (Header.HEADER_INFO)Header.BytesToStruct(headerInfoData, typeof(Header.HEADER_INFO));
+                    HIData = (Header.HEADER_INFO)ConvertTool.BytesToStruct(headerInfoData, typeof(Header.HEADER_INFO));
 
                     Version.Text = HIData.module_name;
 
@@ -1052,7 +1053,7 @@ namespace FWTool
                     
                     byte[] data = Encoding.Default.GetBytes("&GET,PI,R,s\r\n");
 
-                   bool finish= RS232Connect.SerialPortSendCMD("Size", data);
+                   bool finish= RS232Connect.SerialPortSendCMD("Size", data, "&GET,PI,R,d\r\n", null, null, false);
 
                     while(!finish)
                     { 
@@ -1566,12 +1567,12 @@ namespace FWTool
                 case 1: //success
                     if (dataType == "File")
                     {
-                        ethConnect.SocketSendCmd("ReceiveString", binData, null, null, null);
+                        SocketConnect.SocketSendCmd("ReceiveString", binData, null, null, null);
                     }
                     else
                     {
                         byte[] cmdSend = Encoding.Default.GetBytes(sizeCmd);
-                        ethConnect.SocketSendCmd("Size", cmdSend,dataCmd,null,null);
+                        SocketConnect.SocketSendCmd("Size", cmdSend,dataCmd,null,null);
                         while (!SocketConnect.isReceiveData)
                         {
                             if (SocketConnect.mRecevieData != null)
