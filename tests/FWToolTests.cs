@@ -160,7 +160,7 @@ namespace PrinterTools.Tests
             Assert.Equal("LP-2024", header.module_name);
             Assert.Equal("VER18.15.15.75", header.version_code);
             Assert.Equal("KENL", header.keyword);
-            Assert.True(header.file_ext.Equals("gpl"));
+            Assert.Equal("gpl", header.file_ext);
         }
     }
 }
