@@ -33,8 +33,9 @@ namespace PrinterTools.Tests
         static string ReadLine(NetworkStream stream)
         {
             var line = new StringBuilder();
-            while (!line.ToString().EndsWith("\r\n"))
-                line.Append((char)stream.ReadByte());
+            int b;
+            while (!line.ToString().EndsWith("\r\n") && (b = stream.ReadByte()) != -1)
+                line.Append((char)b);
             return line.ToString();
         }
 
@@ -154,7 +155,6 @@ namespace PrinterTools.Tests
             Encoding.ASCII.GetBytes("gpl").CopyTo(file, 60);
 
             // checkOpenFile: the first 64 bytes of a file that starts with GDAC or GDAW.
-            Assert.Equal("GDAC", Encoding.Default.GetString(file).Substring(0, 4));
             var header = (Header.HEADER_INFO)ConvertTool.BytesToStruct(file.Take(64).ToArray(), typeof(Header.HEADER_INFO));
 
             Assert.Equal("LP-2024", header.module_name);

@@ -334,12 +334,12 @@ namespace PirnterUtility
         // when init , make it is not -1
         if (IPModeCome.SelectedIndex == 0 || IPModeCome.SelectedIndex == -1)
         { 
-          //DHCP
+          //Static IP
           IPAddrBoxIsEnabled(true, Color.FromArgb(0, 66, 66, 66),113);
         }
         else if(IPModeCome.SelectedIndex==1)
         {
-          //Static IP
+          //DHCP
           IPAddrBoxIsEnabled(false, Color.FromArgb(255, 66, 66, 66),113);
         }
       }
@@ -353,12 +353,12 @@ namespace PirnterUtility
       WifiColumnVisibility(Visibility.Visible, Visibility.Visible);
       if (IPModeCome.SelectedIndex == 0)
       { 
-          //DHCP          
+          //Static IP          
           IPAddrBoxIsEnabled(true, Color.FromArgb(0, 66, 66, 66),113);
       }
       else if (IPModeCome.SelectedIndex == 1)
       {
-        //Static IP
+        //DHCP
           IPAddrBoxIsEnabled(false, Color.FromArgb(255, 66, 66, 66),113);
       }
     }
@@ -551,8 +551,8 @@ namespace PirnterUtility
     //Ethernet DHCP or Static IP
     private void NetIPModeCome_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-      // Index 0 shows the address fields and any other index hides them. This is the reverse of
-      // the Wi-Fi box, where index 0 is DHCP.
+      // Index 0 shows the address fields and any other index hides them. As in the Wi-Fi box,
+      // index 0 is Static IP.
       if (NetIPModeCome.SelectedIndex == 0)
       {
         NetIPTxt.Visibility = Visibility.Visible;

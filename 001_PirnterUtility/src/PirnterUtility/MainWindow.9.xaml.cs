@@ -542,6 +542,7 @@ namespace PirnterUtility
             GetDiskInfoBtn.Content = "Disk Info";
             var commandPanel = Row();
             CommandContentTxt = AddTo(commandPanel, new TextBox());
+            CommandContentTxt.AcceptsReturn = true;
             SendCommandBtn = AddButton(commandPanel, SendCommandBtn_Click);
             SendCommandBtn.Content = "Send Command";
             SendFileBtn = AddButton(commandPanel, SendFileBtn_Click);

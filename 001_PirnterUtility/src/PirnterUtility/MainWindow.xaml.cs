@@ -193,11 +193,11 @@ namespace PirnterUtility {
             DiskCom.ItemsSource = PirnterUtility.Tool.ListItems.getStorageList();
             LcdLanCom.ItemsSource = PirnterUtility.Tool.ListItems.getLcdLanguageList();
 
-            // The Wi-Fi IP mode lists DHCP first and the Ethernet one lists Static IP first.
+            // The Wi-Fi and Ethernet IP mode lists both put Static IP first.
             WifiModeCome.ItemsSource = PirnterUtility.Tool.ListItems.getWifiModeList();
             AuthCom.ItemsSource = PirnterUtility.Tool.ListItems.getAuthList();
             EncrypCom.ItemsSource = PirnterUtility.Tool.ListItems.getEncryptList();
-            IPModeCome.ItemsSource = PirnterUtility.Tool.ListItems.getWifiIPModeList();
+            IPModeCome.ItemsSource = PirnterUtility.Tool.ListItems.getNetIPModeList();
             NetIPModeCome.ItemsSource = PirnterUtility.Tool.ListItems.getNetIPModeList();
 
             ParityCom.ItemsSource = PirnterUtility.Tool.ListItems.getParityList();

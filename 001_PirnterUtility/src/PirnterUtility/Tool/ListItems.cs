@@ -146,10 +146,6 @@ namespace PirnterUtility.Tool
         {
             return new List<string> { "TKIP", "AES" };
         }
-        public static List<string> getWifiIPModeList()
-        {
-            return new List<string> { "DHCP", "Static IP" };
-        }
         public static List<string> getNetIPModeList()
         {
             return new List<string> { "Static IP", "DHCP" };

@@ -37,7 +37,6 @@ namespace PirnterUtility.Tool
                     mSerialPort.Handshake = (Handshake)Application.Current.Properties["FlowContorlSetting"];
                 //a printer that does not answer ends the exchange with a TimeoutException
                 mSerialPort.ReadTimeout = 3000;
-                mSerialPort.WriteTimeout = 3000;
                 mSerialPort.Open();
                 return false;
             }
