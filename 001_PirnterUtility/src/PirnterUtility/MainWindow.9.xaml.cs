@@ -264,6 +264,10 @@ namespace PirnterUtility
 
             // General settings
             var gnLabels = new StackPanel();
+            AddTo(gnLabels, new Label()).Content = "Speed";
+            AddTo(gnLabels, new Label()).Content = "Density";
+            AddTo(gnLabels, new Label()).Content = "Print Mode";
+            AddTo(gnLabels, new Label()).Content = "Label Type";
             LabelWidthLab = AddTo(gnLabels, new Label());
             LabelHeightLab = AddTo(gnLabels, new Label());
             GapDistanceLab = AddTo(gnLabels, new Label());
@@ -271,6 +275,7 @@ namespace PirnterUtility
             BLineThicknessLab = AddTo(gnLabels, new Label());
             BLineFeedLenLab = AddTo(gnLabels, new Label());
             ContinueOffsetLab = AddTo(gnLabels, new Label());
+            AddTo(gnLabels, new Label()).Content = "Cover Close Feed";
             GNPanelLeft = new StackPanel();
             SpeedCom = AddComboBox(GNPanelLeft, GNCombobox_SelectionChanged);
             DensityCom = AddComboBox(GNPanelLeft, GNCombobox_SelectionChanged);
@@ -285,8 +290,18 @@ namespace PirnterUtility
             ContinueOffsetTxt = AddLimitedTextBox(GNPanelLeft, NumberValidationTextBox, true);
             CoverCloseAutoFeedCom = AddComboBox(GNPanelLeft, GNCombobox_SelectionChanged);
             var gnRightLabels = new StackPanel();
+            AddTo(gnRightLabels, new Label()).Content = "Direction";
+            AddTo(gnRightLabels, new Label()).Content = "Mirror";
             ReferenceXLab = AddTo(gnRightLabels, new Label());
             ReferenceYLab = AddTo(gnRightLabels, new Label());
+            AddTo(gnRightLabels, new Label()).Content = "Draw Reverse";
+            AddTo(gnRightLabels, new Label()).Content = "Post-Print Action";
+            AddTo(gnRightLabels, new Label()).Content = "On Demand";
+            AddTo(gnRightLabels, new Label()).Content = "Cut Number";
+            AddTo(gnRightLabels, new Label()).Content = "Cut Action";
+            AddTo(gnRightLabels, new Label()).Content = "Cut Mode";
+            AddTo(gnRightLabels, new Label()).Content = "Sensor Type";
+            AddTo(gnRightLabels, new Label()).Content = "Reverse Sensor";
             GNPanelRight = new StackPanel();
             DirectionCom = AddComboBox(GNPanelRight, GNCombobox_SelectionChanged);
             MirrorCom = AddComboBox(GNPanelRight, GNCombobox_SelectionChanged);
