@@ -166,9 +166,10 @@ namespace PirnterUtility
         private void LoadFileBtn_Click(object sender, RoutedEventArgs e)
         {
             IFormatter formatter = new BinaryFormatter();
+            Stream stream = null;
             try
             {
-                Stream stream = new FileStream(@"SettingFile.gns", FileMode.Open, FileAccess.Read, FileShare.Read);
+                stream = new FileStream(@"SettingFile.gns", FileMode.Open, FileAccess.Read, FileShare.Read);
                 if (stream.Length != 0)
                 {
                     GenricSettings obj = (GenricSettings)formatter.Deserialize(stream);
@@ -186,6 +187,15 @@ namespace PirnterUtility
             {
                 System.Windows.MessageBox.Show(this.FindResource("NotFoundSettingFile") as string);
             }
+            //a corrupt, older or locked settings file
+            catch (Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                stream?.Close();
+            }
 
         }
         private void SaveFileBtn_Click(object sender, RoutedEventArgs e)
@@ -195,9 +205,20 @@ namespace PirnterUtility
             if (!isEmptyText && !isEmptyCombo)
             {
                 IFormatter formatter = new BinaryFormatter();
-                Stream stream = new FileStream(@"SettingFile.gns", FileMode.Create, FileAccess.Write, FileShare.None);
-                formatter.Serialize(stream, SaveGNsettings());
-                stream.Close();
+                //a settings file that is read-only or locked by another program
+                try
+                {
+                    using (Stream stream = new FileStream(@"SettingFile.gns", FileMode.Create, FileAccess.Write, FileShare.None))
+                        formatter.Serialize(stream, SaveGNsettings());
+                }
+                catch (IOException ex)
+                {
+                    System.Windows.MessageBox.Show(ex.Message);
+                }
+                catch (UnauthorizedAccessException ex)
+                {
+                    System.Windows.MessageBox.Show(ex.Message);
+                }
             }
             else
             {
@@ -239,7 +260,7 @@ namespace PirnterUtility
             OpenFileDialog openFileDialog = new OpenFileDialog();
             if (openFileDialog.ShowDialog() == true)
             {
-                FileStream fileStream = new FileStream(openFileDialog.FileName, FileMode.Open);
+                FileStream fileStream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 BinaryReader binaryReader = new BinaryReader(fileStream);
                 int datalength = System.Convert.ToInt32(fileStream.Length);
                 binData = binaryReader.ReadBytes(datalength);
