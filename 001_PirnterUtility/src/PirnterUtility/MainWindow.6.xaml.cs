@@ -491,11 +491,9 @@ namespace PirnterUtility
             }
             else if (deviceSetAndRead == "bluetooth" && CIFS.ausBTDeviceName != null)
             {
-                // The PIN buffer is fixed at 8 bytes. A PIN longer than 8 characters throws, and
-                // unused bytes stay zero. The loop index comes from character count, so a
-                // character that encodes to more than one byte can also run past the encoded
-                // array.
-                int tempLength = BluePinTxt.Text.Length;
+                // The PIN buffer is fixed at 8 bytes: the encoded PIN is copied up to that length
+                // and unused bytes stay zero.
+                int tempLength = Math.Min(Encoding.Default.GetBytes(BluePinTxt.Text).Length, 8);
                 CIFS.ausBTDeviceName = BlueNameTxt.Text;
                 string instr = BluePinTxt.Text;
                 byte[] PINBytes = new byte[8];
@@ -740,10 +738,9 @@ namespace PirnterUtility
                         {
                             if (RS232Connect.mRecevieData != null)
                             {
-                                // The reply must be at least 10 characters long. The character at
-                                // offset 9 being "1" means the access point was found, and a
-                                // shorter reply throws.
-                                if (System.Text.Encoding.Default.GetString(RS232Connect.mRecevieData).Substring(9, 1) == "1")
+                                // The character at offset 9 being "1" means the access point was
+                                // found; a shorter reply counts as not found.
+                                if (System.Text.Encoding.Default.GetString(RS232Connect.mRecevieData).PadRight(10).Substring(9, 1) == "1")
                                 {
                                     MessageBox.Show(this.FindResource("SearchOK") as string);
                                 }
