@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Threading;
 using System.Windows;
 
 namespace PirnterUtility
@@ -12,6 +14,11 @@ namespace PirnterUtility
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            // The length boxes take a dot as decimal mark, so numbers are read and shown with a
+            // dot whatever the system's culture uses.
+            CultureInfo culture = (CultureInfo)CultureInfo.CurrentCulture.Clone();
+            culture.NumberFormat = CultureInfo.InvariantCulture.NumberFormat;
+            CultureInfo.DefaultThreadCurrentCulture = Thread.CurrentThread.CurrentCulture = culture;
             new MainWindow().Show();
         }
     }

@@ -340,9 +340,9 @@ namespace PirnterUtility
         private void SocketConnectAndSendCmd(string channel,string dataType, string sizeCmd, string dataCmd, bool isSetWIFI)
         {
 
-            // isConnectIP stays 0 when the channel is neither E nor W or no address is set. It
-            // then falls to case 0, so a "connect failed" box follows the "not set" box.
-            int isConnectIP = 0;
+            // isConnectIP stays -1 when the channel is neither E nor W or no address is set, so
+            // only the "not set" box is shown.
+            int isConnectIP = -1;
             if (channel == "E")
             {
                 if (EthernetIP != null && EthernetPort != null)
@@ -590,8 +590,9 @@ namespace PirnterUtility
 
         public void startTimer()
         {
-            // A fresh timer is created on every call. A timer still running from an earlier call
-            // is never stopped here, and both would count up timerCount.
+            // A fresh timer is created on every call, after a timer still running from an earlier
+            // call is stopped.
+            stopTimer();
             timer = new System.Timers.Timer();
             timerCount = 0;
             // With a 1000 ms interval, each tick is one second, so timeoutSetting is effectively a

@@ -98,6 +98,7 @@ namespace PirnterUtility {
             bool isFramework = false;
             // Get the subkey names.
             string[] keyNames = key.GetSubKeyNames();
+            key.Close();
             // Step through the subkeys.
             foreach (string subKey in keyNames) {
                 // The comparison is case-sensitive and exact, so other names such as "v4.0" do not

@@ -209,14 +209,13 @@ namespace PirnterUtility
            List<string> portList = SerialPort.GetPortNames().ToList();
             for (int i = 0; i < portList.Count; i++)
             {
-                // Removes a duplicate port name when a later entry equals entry i. Removal shifts
-                // the list while j keeps rising, so a name repeated three or more times may not be
-                // fully reduced.
+                // Removes each later entry that equals entry i; j steps back after a removal so the
+                // entry shifted into its place is compared too.
                 for (int j = i+1; j < portList.Count; j++)
                 {
                     if (portList[i] == portList[j])
                     {
-                        portList.Remove(portList[i]);
+                        portList.RemoveAt(j--);
                     }
                 }
             }
@@ -322,6 +321,7 @@ namespace PirnterUtility
             else if (RS232Radio.IsChecked == true)
             {
                 DeviceSelect.Width = 153.0;
+                ScanDeviceBtn.Visibility = Visibility.Collapsed;
                 ConnectSettingBtn.Visibility = Visibility.Visible;
                 DeviceSelect.Visibility = Visibility.Visible;
                 ScanEthernetBtn.Visibility = Visibility.Collapsed;
@@ -465,13 +465,11 @@ namespace PirnterUtility
                 int langRdCount = this.Resources.MergedDictionaries.Count;
                 if (langRdCount > 0)
                 {
-                    // Starts at 1, so the dictionary at index 0 is kept and only the earlier
-                    // language dictionaries are removed. RemoveAt shifts the later entries down
-                    // while i keeps rising, so with three or more extra dictionaries some of them
-                    // stay merged.
+                    // The dictionary at index 0 is kept and only the earlier language dictionaries
+                    // are removed: each RemoveAt(1) shifts the next one down into index 1.
                     for (int i = 1; i < langRdCount; i++)
                     {
-                        this.Resources.MergedDictionaries.RemoveAt(i);
+                        this.Resources.MergedDictionaries.RemoveAt(1);
                     }
                 }
                 // The new language dictionary is appended last, so its keys are the ones found
@@ -609,6 +607,10 @@ namespace PirnterUtility
                 
 
             }
+            finally
+            {
+                myping.Dispose();
+            }
 
             
 
@@ -630,7 +632,8 @@ namespace PirnterUtility
             // acknowledges it. DiscoverDevices then blocks the calling thread until the search
             // ends.
             MessageBox.Show(this.FindResource("BTSearch") as string);
-            return btClien.DiscoverDevices().ToArray();
+            using (btClien)
+                return btClien.DiscoverDevices().ToArray();
 
 
         }
