@@ -368,7 +368,7 @@ namespace FWTool
             {
                 if (!filepath.Contains("uboot_G"))
                 {
-                    if (KernlVerNum(KernlVer_Printer) < 60 && KernlVerNum(KernlVer_FW) > 60)
+                    if (!String.IsNullOrEmpty(KernlVer_Printer) && !String.IsNullOrEmpty(KernlVer_FW) && KernlVerNum(KernlVer_Printer) < 60 && KernlVerNum(KernlVer_FW) > 60)
                     {
       
                         if (!isBootMode)
