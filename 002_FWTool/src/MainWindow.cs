@@ -1167,7 +1167,7 @@ namespace FWTool
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this.FindResource("SendingError") as String);
+                this.Dispatcher.BeginInvoke(new Action(() => MessageBox.Show(this.FindResource("SendingError") as String)));
             }
         }
         System.Timers.Timer timer;
