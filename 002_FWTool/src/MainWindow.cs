@@ -479,6 +479,7 @@ namespace FWTool
                             {
                                 MessageBox.Show(this.FindResource("FileFormatErrorMsg") as String);
                             }
+                            serial.DataReceived -= new SerialDataReceivedEventHandler(Recieve);
                             serial.DataReceived += new SerialDataReceivedEventHandler(Recieve);
                             startTimer();
                         }
