@@ -1175,6 +1175,7 @@ namespace FWTool
         int timerCount = 0;
         public void startTimer()
         {
+            stopTimer();
             timer = new System.Timers.Timer();
             timerCount = 0;
             timer.Interval = 1000;
