@@ -478,6 +478,7 @@ namespace FWTool
                             else
                             {
                                 MessageBox.Show(this.FindResource("FileFormatErrorMsg") as String);
+                                return;
                             }
                             serial.DataReceived -= new SerialDataReceivedEventHandler(Recieve);
                             serial.DataReceived += new SerialDataReceivedEventHandler(Recieve);
@@ -1193,7 +1194,7 @@ namespace FWTool
                 stopTimer();
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    MessageBox.Show(this.FindResource("SendingComplete") as String);
+                    MessageBox.Show(this.FindResource("ConnectTimeout") as String);
                     UploadProgress.Visibility = Visibility.Hidden;
                     ProgressText.Visibility = Visibility.Hidden;
                 }));
@@ -1298,6 +1299,7 @@ namespace FWTool
         private void beginUpdate(int progerss)
         {
             ProgressText.Text = "Data Sending...";
+            timerCount = 0;
             UploadProgress.Value += progerss;
             if (UploadProgress.Value == progressMax)
             {
