@@ -215,7 +215,7 @@ namespace FWTool
             List<String> paths = new List<string>();
             foreach (String arg in args)
             {
-                if (arg.Contains("exe"))
+                if (arg.EndsWith("exe"))
                 {
                     paths.Add(arg);
                 }
