@@ -871,7 +871,7 @@ namespace FWTool
         {
             Int32 startPosition = 0, endPosition = 0; ;
 
-            for (int i = 0; i < data.Length; i++)
+            for (int i = 0; i < data.Length - 4; i++)
             {
                 if (Convert.ToChar(data[i]).ToString() == "L")
                 {
