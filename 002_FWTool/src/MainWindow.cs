@@ -1721,6 +1721,7 @@ namespace FWTool
         {
             var keyValue = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\VelriZa");
             keyValue.SetValue("Lan", lan);
+            keyValue.Close();
         }
         private string getRegistry()
         {
