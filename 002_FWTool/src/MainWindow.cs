@@ -582,6 +582,7 @@ namespace FWTool
                 
                 Int32 fileSize = Convert.ToInt32(fs.Length);
                 binData = br.ReadBytes(fileSize);
+                br.Close();
 
                 string getSignKey = Encoding.Default.GetString(binData).Substring(0, 4);
 
