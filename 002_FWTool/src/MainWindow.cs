@@ -569,7 +569,7 @@ namespace FWTool
 
         }
 
-        void checkOpenFile()
+        bool checkOpenFile()
         {
             KernlVer_FW = "";
 
@@ -672,19 +672,21 @@ namespace FWTool
 
                 fs.Close();
                 br.Close();
+                return true;
 
 
             }
             catch
             {
                 MessageBox.Show(this.FindResource("FileUseError") as String);
+                return false;
             }
         }
 
         void openUpgradeFile()
         {
             isUpdate = false;
-            checkOpenFile();
+            if (!checkOpenFile()) return;
          
             if (isCompress)
             {
