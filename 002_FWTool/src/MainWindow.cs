@@ -215,7 +215,7 @@ namespace FWTool
             List<String> paths = new List<string>();
             foreach (String arg in args)
             {
-                if (arg.Contains("exe"))
+                if (arg.EndsWith("exe"))
                 {
                     paths.Add(arg);
                 }
@@ -368,7 +368,7 @@ namespace FWTool
             {
                 if (!filepath.Contains("uboot_G"))
                 {
-                    if (KernlVerNum(KernlVer_Printer) < 60 && KernlVerNum(KernlVer_FW) > 60)
+                    if (!String.IsNullOrEmpty(KernlVer_Printer) && !String.IsNullOrEmpty(KernlVer_FW) && KernlVerNum(KernlVer_Printer) < 60 && KernlVerNum(KernlVer_FW) > 60)
                     {
       
                         if (!isBootMode)
@@ -478,7 +478,9 @@ namespace FWTool
                             else
                             {
                                 MessageBox.Show(this.FindResource("FileFormatErrorMsg") as String);
+                                return;
                             }
+                            serial.DataReceived -= new SerialDataReceivedEventHandler(Recieve);
                             serial.DataReceived += new SerialDataReceivedEventHandler(Recieve);
                             startTimer();
                         }
@@ -567,7 +569,7 @@ namespace FWTool
 
         }
 
-        void checkOpenFile()
+        bool checkOpenFile()
         {
             KernlVer_FW = "";
 
@@ -580,6 +582,7 @@ namespace FWTool
                 
                 Int32 fileSize = Convert.ToInt32(fs.Length);
                 binData = br.ReadBytes(fileSize);
+                br.Close();
 
                 string getSignKey = Encoding.Default.GetString(binData).Substring(0, 4);
 
@@ -669,19 +672,21 @@ namespace FWTool
 
                 fs.Close();
                 br.Close();
+                return true;
 
 
             }
             catch
             {
                 MessageBox.Show(this.FindResource("FileUseError") as String);
+                return false;
             }
         }
 
         void openUpgradeFile()
         {
             isUpdate = false;
-            checkOpenFile();
+            if (!checkOpenFile()) return;
          
             if (isCompress)
             {
@@ -869,7 +874,7 @@ namespace FWTool
         {
             Int32 startPosition = 0, endPosition = 0; ;
 
-            for (int i = 0; i < data.Length; i++)
+            for (int i = 0; i < data.Length - 4; i++)
             {
                 if (Convert.ToChar(data[i]).ToString() == "L")
                 {
@@ -1167,13 +1172,14 @@ namespace FWTool
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this.FindResource("SendingError") as String);
+                this.Dispatcher.BeginInvoke(new Action(() => MessageBox.Show(this.FindResource("SendingError") as String)));
             }
         }
         System.Timers.Timer timer;
         int timerCount = 0;
         public void startTimer()
         {
+            stopTimer();
             timer = new System.Timers.Timer();
             timerCount = 0;
             timer.Interval = 1000;
@@ -1191,7 +1197,7 @@ namespace FWTool
                 stopTimer();
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    MessageBox.Show(this.FindResource("SendingComplete") as String);
+                    MessageBox.Show(this.FindResource("ConnectTimeout") as String);
                     UploadProgress.Visibility = Visibility.Hidden;
                     ProgressText.Visibility = Visibility.Hidden;
                 }));
@@ -1296,6 +1302,7 @@ namespace FWTool
         private void beginUpdate(int progerss)
         {
             ProgressText.Text = "Data Sending...";
+            timerCount = 0;
             UploadProgress.Value += progerss;
             if (UploadProgress.Value == progressMax)
             {
@@ -1717,6 +1724,7 @@ namespace FWTool
         {
             var keyValue = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\VelriZa");
             keyValue.SetValue("Lan", lan);
+            keyValue.Close();
         }
         private string getRegistry()
         {
