@@ -74,7 +74,10 @@ namespace PrinterTools.Tests
                 stream.Write(Encoding.ASCII.GetBytes("FB:192\r\n"), 0, 8);
                 string dataCmd = ReadLine(stream);
                 byte[] reply = Encoding.ASCII.GetBytes("FB:").Concat(info).Concat(new byte[] { 13, 10 }).ToArray();
-                stream.Write(reply, 0, reply.Length);
+                // The data reply comes in two segments, as a large reply may.
+                stream.Write(reply, 0, 50);
+                Thread.Sleep(300);
+                stream.Write(reply, 50, reply.Length - 50);
                 return sizeCmd + dataCmd;
             });
             try
@@ -129,7 +132,8 @@ namespace PrinterTools.Tests
             listener.Stop();
             try
             {
-                SocketConnect.SocketConnectStatus("127.0.0.1", port);
+                // A refused connect is a failed one (0), not a connected one.
+                Assert.Equal(0, SocketConnect.SocketConnectStatus("127.0.0.1", port));
                 bool ended = SocketConnect.SocketSendCmd("Size", Encoding.Default.GetBytes("&GET,PI,E,s\r\n"), "&GET,PI,E,d\r\n", null, null);
                 WaitForReply();
 

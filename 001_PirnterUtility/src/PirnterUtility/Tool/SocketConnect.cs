@@ -54,7 +54,8 @@ namespace PirnterUtility.Tool
                 {
                     byte[] recvData = new byte[dataLength + 5];
 
-                    SocketClient.Receive(recvData);
+                    for (int received = 0, n = 1; n > 0 && received < recvData.Length; received += n)
+                        n = SocketClient.Receive(recvData, received, recvData.Length - received, SocketFlags.None);
 
                     System.Console.WriteLine(Encoding.Default.GetString(recvData));
                     mRecevieData = recvData;
@@ -164,8 +165,10 @@ namespace PirnterUtility.Tool
 
                 SocketClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
-                if (SocketClient.BeginConnect(printIP, new AsyncCallback(CallBackMethod), SocketClient).AsyncWaitHandle.WaitOne(3000, true))
+                IAsyncResult connectResult = SocketClient.BeginConnect(printIP, new AsyncCallback(CallBackMethod), SocketClient);
+                if (connectResult.AsyncWaitHandle.WaitOne(3000, true))
                 {
+                    SocketClient.EndConnect(connectResult);
                     connectStatus = 1;
                 }
                 else
