@@ -26,7 +26,8 @@ namespace PirnterUtility.Tool
                 try
                 {
                     byte[] recvDataLength = new byte[12];
-                    SocketClient.Receive(recvDataLength);
+                    for (int received = 0, n = 1; n > 0 && received < recvDataLength.Length && !recvDataLength.Contains((byte)10); received += n)
+                        n = SocketClient.Receive(recvDataLength, received, recvDataLength.Length - received, SocketFlags.None);
                     for (int i = 0; i <= recvDataLength.Length; i++)
                     {
                         if (recvDataLength[i] == 13 && recvDataLength[i + 1] == 10 && i != 0)
@@ -163,6 +164,7 @@ namespace PirnterUtility.Tool
             {
                 IPEndPoint printIP = new IPEndPoint(IPAddress.Parse(IP), port); //try to connect to server side IP HERE 
 
+                SocketClient?.Close();
                 SocketClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
                 IAsyncResult connectResult = SocketClient.BeginConnect(printIP, new AsyncCallback(CallBackMethod), SocketClient);
