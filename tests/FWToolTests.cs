@@ -146,6 +146,26 @@ namespace PrinterTools.Tests
             {
                 SocketConnect.disconnect();
             }
+
+            // A printer that takes the query and never answers: the exchange ends all the same.
+            listener = Listen();
+            var answer = new ManualResetEventSlim();
+            var printer = Printer(listener, stream => { ReadLine(stream); return answer.Wait(15000); });
+            try
+            {
+                Assert.Equal(1, SocketConnect.SocketConnectStatus("127.0.0.1", Port(listener)));
+                SocketConnect.SocketSendCmd("Size", Encoding.Default.GetBytes("&GET,PI,E,s\r\n"), "&GET,PI,E,d\r\n", null, null);
+                WaitForReply();
+
+                Assert.True(SocketConnect.isReceiveData);
+                Assert.Null(SocketConnect.mRecevieData);
+            }
+            finally
+            {
+                answer.Set();
+                SocketConnect.disconnect();
+                listener.Stop();
+            }
         }
 
         [Fact]

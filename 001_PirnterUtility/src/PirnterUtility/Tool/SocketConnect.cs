@@ -207,6 +207,8 @@ namespace PirnterUtility.Tool
             {
                 if (cmdType == "Size")
                 {
+                    //a printer that does not answer ends the exchange after 3 seconds, as over USB and RS232
+                    SocketClient.ReceiveTimeout = 3000;
                     receiveFunc.dataCmd = dataCmd;
                     ThreadClient = new Thread(new ThreadStart(receiveFunc.ReceiveSize));
                     ThreadClient.IsBackground = true;
@@ -256,6 +258,7 @@ namespace PirnterUtility.Tool
                 }
                 else if (cmdType == "APTest" && dataCmd == null)
                 {
+                    SocketClient.ReceiveTimeout = 3000;
                     ThreadClient = new Thread(new ThreadStart(receiveFunc.ReceiveAPSearchData));
                     ThreadClient.IsBackground = true;
                     ThreadClient.Start();
@@ -276,6 +279,7 @@ namespace PirnterUtility.Tool
                 }
                 else if (cmdType == "Set" && dataCmd == null)
                 {
+                    SocketClient.ReceiveTimeout = 3000;
                     receiveFunc.msg = msg;
                     receiveFunc.errMsg = errMsg;
                     ThreadClient = new Thread(new ThreadStart(receiveFunc.ReceiveSettingResult));
