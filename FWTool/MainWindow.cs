@@ -29,7 +29,7 @@ namespace FWTool
     {
         public string comPort { get; set; }
         public string USBpathWIN10 { get; set; }
-        public string LanResourecs { get; set; }
+        public string CurrentLanguage { get; set; }
         public string EthIP { get; set; }
         public int EthPort { get; set; }
         public static bool isUpdate { get; set; }
@@ -43,7 +43,7 @@ namespace FWTool
         string TWRes = "zh-TW";
         string CNRes = "zh-CN";
         string USRes = "en-US";
-        string Resourecs;
+        string LanguageName;
         private SerialPort serial = RS232Connect.mSerialPort;
         RegistryKey rkLocalMachine = Registry.LocalMachine;
         rs232_page rs232Page;
@@ -76,7 +76,7 @@ namespace FWTool
         
         public MainWindow()
         {
-            DetectFrawework();
+            DetectFramework();
             frmMain = new Frame();
             InitializeComponent();
 
@@ -120,7 +120,7 @@ namespace FWTool
             if (e.Key.ToString().Equals("F9"))
             {
                 SetMac setMac = new SetMac();
-                widowInitial(setMac);
+                windowInitial(setMac);
             }
 
             if (e.Key.ToString().Equals("Escape"))
@@ -165,7 +165,7 @@ namespace FWTool
                 USBConnect.USBreceiveExtraData();
             }
         }
-        public void DetectFrawework()
+        public void DetectFramework()
         {
             RegistryKey net40Key = rkLocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP");
             bool isInstallNet40 = false;
@@ -289,7 +289,7 @@ namespace FWTool
         private void AboutButton_Click(object sender, RoutedEventArgs e)
         {
             about_widow expanded_widow = new about_widow();
-            widowInitial(expanded_widow);
+            windowInitial(expanded_widow);
         }
 
         private void ExitButton_Click(object sender, RoutedEventArgs e)
@@ -771,7 +771,7 @@ namespace FWTool
                     {
                         dialog.ModelNameFLabel.Content = (this.FindResource("FileModelName") as String) + ModuleNameF;
                     }
-                    widowInitial(dialog);
+                    windowInitial(dialog);
                     return;
                 }
                 isUpdate = true;
@@ -1062,10 +1062,10 @@ namespace FWTool
 
                     while(!finish)
                     { 
-                        if(RS232Connect.mRecevieData!=null)
+                        if(RS232Connect.mReceiveData!=null)
                         {
-                            Console.WriteLine("result:" + Encoding.Default.GetString(RS232Connect.mRecevieData));
-                            SetPrinterInfo(RS232Connect.mRecevieData, 3);
+                            Console.WriteLine("result:" + Encoding.Default.GetString(RS232Connect.mReceiveData));
+                            SetPrinterInfo(RS232Connect.mReceiveData, 3);
                             break;
                         }
                     }
@@ -1524,10 +1524,10 @@ namespace FWTool
 
                     while (!isUSBFinishReceiveData)
                     {
-                        if (USBConnect.mRecevieData != null)
+                        if (USBConnect.mReceiveData != null)
                         {
-                            Console.WriteLine("result:" + Encoding.Default.GetString(USBConnect.mRecevieData));
-                            SetPrinterInfo(USBConnect.mRecevieData, 0);
+                            Console.WriteLine("result:" + Encoding.Default.GetString(USBConnect.mReceiveData));
+                            SetPrinterInfo(USBConnect.mReceiveData, 0);
                             break;
                         }
 
@@ -1582,10 +1582,10 @@ namespace FWTool
                         SocketConnect.SocketSendCmd("Size", cmdSend,dataCmd,null,null);
                         while (!SocketConnect.isReceiveData)
                         {
-                            if (SocketConnect.mRecevieData != null)
+                            if (SocketConnect.mReceiveData != null)
                             {
-                                Console.WriteLine("result:" + Encoding.Default.GetString(SocketConnect.mRecevieData));
-                                SetPrinterInfo(SocketConnect.mRecevieData, 3);
+                                Console.WriteLine("result:" + Encoding.Default.GetString(SocketConnect.mReceiveData));
+                                SetPrinterInfo(SocketConnect.mReceiveData, 3);
                                 break;
                             }
                         }
@@ -1618,20 +1618,20 @@ namespace FWTool
             {
                 case 0:
                     LoadLanguage(TWRes);
-                    Resourecs = TWRes;
+                    LanguageName = TWRes;
                     break;
                 case 1:
                     LoadLanguage(CNRes);
-                    Resourecs = CNRes;
+                    LanguageName = CNRes;
                     break;
                 case 2:
                     LoadLanguage(USRes);
-                    Resourecs = USRes;
+                    LanguageName = USRes;
                     break;
             }
 
-            setRegistry(Resourecs);
-            LanResourecs = Resourecs;
+            setRegistry(LanguageName);
+            CurrentLanguage = LanguageName;
         }
         private void LoadLanguage(string name)
         {
@@ -1668,7 +1668,7 @@ namespace FWTool
         private void FrmMain_ContentRendered(object sender, EventArgs e)
         {
             ResourceDictionary lanResources = new ResourceDictionary();
-            lanResources.Source = new Uri("Language\\" + Resourecs + ".xaml ", UriKind.Relative);
+            lanResources.Source = new Uri("Language\\" + LanguageName + ".xaml ", UriKind.Relative);
 
             ((frmMain.Content) as Page).Resources.MergedDictionaries.Add(lanResources);
 
@@ -1695,17 +1695,17 @@ namespace FWTool
                     break;
                 default:
                     language.SelectedIndex = 2;
-                    Resourecs = "en-US";
+                    LanguageName = "en-US";
                     break;
             }
 
         }
-        private void widowInitial(Window window)
+        private void windowInitial(Window window)
         {
             window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             window.Owner = this;
 
-            ResourceDictionary lanResources = (ResourceDictionary)Application.LoadComponent(new Uri("Language\\" + Resourecs + ".xaml ", UriKind.Relative));
+            ResourceDictionary lanResources = (ResourceDictionary)Application.LoadComponent(new Uri("Language\\" + LanguageName + ".xaml ", UriKind.Relative));
             int i = window.Resources.MergedDictionaries.Count;
             if (i > 0)
             {

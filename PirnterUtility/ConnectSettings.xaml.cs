@@ -15,7 +15,7 @@ namespace PirnterUtility
         public Parity ParitySetting { get; set; }
         public int DataBitsSetting { get; set; }
         public StopBits StopBitsSetting { get; set; }
-        public Handshake FlowContorlSetting { get; set; }
+        public Handshake FlowControlSetting { get; set; }
 
         public ConnectSettings()
         {
@@ -40,7 +40,7 @@ namespace PirnterUtility
             Application.Current.Properties["DataBitsSetting"] = DataBitsSetting;
             Application.Current.Properties["ParitySetting"] = ParitySetting;
             Application.Current.Properties["StopBitsSetting"] = StopBitsSetting;
-            Application.Current.Properties["FlowContorlSetting"] = FlowContorlSetting;
+            Application.Current.Properties["FlowControlSetting"] = FlowControlSetting;
 
             Close();
         }
@@ -148,7 +148,7 @@ namespace PirnterUtility
                 }
             }
 
-            set = Application.Current.Properties["FlowContorlSetting"];
+            set = Application.Current.Properties["FlowControlSetting"];
             if (set is Handshake)
             {
                 // RequestToSendXOnXOff has no item, so it stays unselected.
@@ -248,13 +248,13 @@ namespace PirnterUtility
                     switch (FlowControlSettingCom.SelectedIndex)
                     {
                         case 0:
-                            FlowContorlSetting = Handshake.None;
+                            FlowControlSetting = Handshake.None;
                             break;
                         case 1:
-                            FlowContorlSetting = Handshake.XOnXOff;
+                            FlowControlSetting = Handshake.XOnXOff;
                             break;
                         case 2:
-                            FlowContorlSetting = Handshake.RequestToSend;
+                            FlowControlSetting = Handshake.RequestToSend;
                             break;
                     }
 

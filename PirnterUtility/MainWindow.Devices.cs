@@ -377,7 +377,7 @@ namespace PirnterUtility
                     Device ConnecttDevice = DeviceSelect.SelectedItem as Device;
                     WIFIIPAddress = ConnecttDevice.WIFIIP;
                     // This cast throws if WIFIPort is null.
-                    WifiProtNo = (int)ConnecttDevice.WIFIPort;
+                    WifiPortNo = (int)ConnecttDevice.WIFIPort;
 
                 }
 
@@ -410,23 +410,23 @@ namespace PirnterUtility
             {
                 case 0:
                     LoadLanguage("zh-TW");
-                    Resourecs = "zh-TW";
+                    LanguageName = "zh-TW";
                     setLableUnitType(unitType);
                     break;
                 case 1:
                     LoadLanguage("zh-CN");
-                    Resourecs = "zh-CN";
+                    LanguageName = "zh-CN";
                     setLableUnitType(unitType);
                     break;
                 case 2:
                     LoadLanguage("en-US");
-                    Resourecs = "en-US";
+                    LanguageName = "en-US";
                     setLableUnitType(unitType);
                     break;
             }
             // Persists the chosen culture name so that setDefaultLanguage restores it at the next
             // start.
-            setRegistry(Resourecs);
+            setRegistry(LanguageName);
 
         }
 
@@ -491,19 +491,19 @@ namespace PirnterUtility
             {
                 case "zh-TW":
                     this.language.SelectedIndex = 0;
-                    Resourecs = language;
+                    LanguageName = language;
                     break;
                 case "zh-CN":
                     this.language.SelectedIndex = 1;
-                    Resourecs = language;
+                    LanguageName = language;
                     break;
                 case "en-US":
                     this.language.SelectedIndex = 2;
-                    Resourecs = language;
+                    LanguageName = language;
                     break;
                 default:
                     this.language.SelectedIndex = 2;
-                    Resourecs = "en-US";
+                    LanguageName = "en-US";
 
                     break;
             }

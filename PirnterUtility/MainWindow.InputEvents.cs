@@ -612,16 +612,16 @@ namespace PirnterUtility
     }
 
     //access form followed app
-    private void widowInitial(Window window)
+    private void windowInitial(Window window)
     {
       // initial window position
       window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
       // follow owner 
       window.Owner = this;
 
-      // The path is built from the current language name in Resourecs. A missing language file
+      // The path is built from the current language name in LanguageName. A missing language file
       // makes LoadComponent throw before the dialog opens.
-      ResourceDictionary dict = Application.LoadComponent(new Uri(@"Language\" + Resourecs + ".xaml " , UriKind.Relative)) as ResourceDictionary;
+      ResourceDictionary dict = Application.LoadComponent(new Uri(@"Language\" + LanguageName + ".xaml " , UriKind.Relative)) as ResourceDictionary;
       int counts = window.Resources.MergedDictionaries.Count;
 
       //remove all dictionary first and keep the first one

@@ -323,9 +323,9 @@ namespace PirnterUtility
 
         private void AboutButton_Click(object sender, RoutedEventArgs e)
         {
-            // widowInitial is used to open every helper window from this file.
+            // windowInitial is used to open every helper window from this file.
             about_widow widowAbout = new about_widow();
-            widowInitial(widowAbout);
+            windowInitial(widowAbout);
         }
 
         private void ExitButton_Click(object sender, RoutedEventArgs e)
@@ -341,26 +341,26 @@ namespace PirnterUtility
         private void ScanDeviceBtn_Click(object sender, RoutedEventArgs e)
         {
             WifiSearch widowWifiSearch = new WifiSearch();
-            widowInitial(widowWifiSearch);
+            windowInitial(widowWifiSearch);
             ConnectType_SelectionChanged(WIFIRadio, null);
         }
         //Connect Setting
         private void ConnectSettingBtn_Click(object sender, RoutedEventArgs e)
         {
             ConnectSettings widowConnectSettings = new ConnectSettings();
-            widowInitial(widowConnectSettings);
+            windowInitial(widowConnectSettings);
         }
 
         private void UnitChageToolBtn_Click(object sender, RoutedEventArgs e)
         {
             UnitConverter widowUnitConverter = new UnitConverter();
-            widowInitial(widowUnitConverter);
+            windowInitial(widowUnitConverter);
         }
         //ip工具
         private void ScanEthernetBtn_Click(object sender, RoutedEventArgs e)
         {
             UDPSearch widowUDPSearch = new UDPSearch();
-            widowInitial(widowUDPSearch);
+            windowInitial(widowUDPSearch);
             ConnectType_SelectionChanged(EthernetRadio, null);
         }
 

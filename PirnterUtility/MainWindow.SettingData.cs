@@ -645,7 +645,7 @@ namespace PirnterUtility
                                 startTimer();
                                 EnableOrDisableBtn(false);
                                 AlernDialog al = new AlernDialog();
-                                widowInitial(al);
+                                windowInitial(al);
                                 return;
                             }
                             if (RS232Connect.isSettingOK && !isSetWifi)
@@ -678,22 +678,22 @@ namespace PirnterUtility
                             {
                                 return;
                             }
-                            if (RS232Connect.mRecevieData != null)
+                            if (RS232Connect.mReceiveData != null)
                             {
                                 if (dataType.Equals("ReceiveString"))
                                 {
-                                    setEquiryBTMacWindow(RS232Connect.mRecevieData);
+                                    setEquiryBTMacWindow(RS232Connect.mReceiveData);
                                 }
                                 else if (dataType.Equals("ReceiveStrAuto"))
                                 {
-                                    queryBASResutl(System.Text.Encoding.Default.GetString(RS232Connect.mRecevieData));
+                                    queryBASResutl(System.Text.Encoding.Default.GetString(RS232Connect.mReceiveData));
 
                                 }
                                 else if (dataType.Equals("ReceiveStrMS"))
                                 {
                                     // The "MS" and "Format" replies count as success only if their
                                     // text contains "OK".
-                                    if (System.Text.Encoding.Default.GetString(RS232Connect.mRecevieData).Contains("OK"))
+                                    if (System.Text.Encoding.Default.GetString(RS232Connect.mReceiveData).Contains("OK"))
                                     {
                                         enableMStorageResult(true);
                                     }
@@ -705,7 +705,7 @@ namespace PirnterUtility
                                 }
                                 else if (dataType.Equals("ReceiveStrFormat"))
                                 {
-                                    if (System.Text.Encoding.Default.GetString(RS232Connect.mRecevieData).Contains("OK"))
+                                    if (System.Text.Encoding.Default.GetString(RS232Connect.mReceiveData).Contains("OK"))
                                     {
                                         formatResult(true);
                                     }
@@ -717,12 +717,12 @@ namespace PirnterUtility
                                 }
                                 else if (dataType.Equals("ReceiveStrDInfo"))
                                 {
-                                    string StrInfoTmp = Encoding.Default.GetString(RS232Connect.mRecevieData);
+                                    string StrInfoTmp = Encoding.Default.GetString(RS232Connect.mReceiveData);
                                     setDiskInfo(StrInfoTmp);
                                 }
                                 else if (dataType.Equals("ReceiveStrBTName"))
                                 {
-                                    BTNameCompare(RS232Connect.mRecevieData);
+                                    BTNameCompare(RS232Connect.mReceiveData);
                                 }
                                 return;
                             }
@@ -736,11 +736,11 @@ namespace PirnterUtility
                         // or isReceiveData becomes true.
                         while (!RS232Connect.isReceiveData)
                         {
-                            if (RS232Connect.mRecevieData != null)
+                            if (RS232Connect.mReceiveData != null)
                             {
                                 // The character at offset 9 being "1" means the access point was
                                 // found; a shorter reply counts as not found.
-                                if (System.Text.Encoding.Default.GetString(RS232Connect.mRecevieData).PadRight(10).Substring(9, 1) == "1")
+                                if (System.Text.Encoding.Default.GetString(RS232Connect.mReceiveData).PadRight(10).Substring(9, 1) == "1")
                                 {
                                     MessageBox.Show(this.FindResource("SearchOK") as string);
                                 }
@@ -765,28 +765,28 @@ namespace PirnterUtility
                             {
                                 return;
                             }
-                            if (RS232Connect.mRecevieData != null)
+                            if (RS232Connect.mReceiveData != null)
                             {
-                                Console.WriteLine("result:" + Encoding.Default.GetString(RS232Connect.mRecevieData));
+                                Console.WriteLine("result:" + Encoding.Default.GetString(RS232Connect.mReceiveData));
                                 if (dataType != null)
                                 {
                                     if (dataType == "PI")
                                     {
                                         // PI, GN and SENSOR replies are parsed starting at the
                                         // Offset.Index position.
-                                        SetPIColumnData(RS232Connect.mRecevieData, (int)Offset.Index);
+                                        SetPIColumnData(RS232Connect.mReceiveData, (int)Offset.Index);
                                         return;
                                     }
 
                                     if (dataType == "GN")
                                     {
-                                        SetGNColumnData(RS232Connect.mRecevieData, (int)Offset.Index);
+                                        SetGNColumnData(RS232Connect.mReceiveData, (int)Offset.Index);
                                         return;
                                     }
 
                                     if (dataType == "SENSOR")
                                     {
-                                        SetSensorColumnData(RS232Connect.mRecevieData, (int)Offset.Index);
+                                        SetSensorColumnData(RS232Connect.mReceiveData, (int)Offset.Index);
                                         return;
                                     }
                                     if (dataType == "DV")
@@ -795,34 +795,34 @@ namespace PirnterUtility
                                         // other value drops the reply.
                                         if (deviceSetAndRead == "rs232")
                                         {
-                                            SetRS232ColumnData(RS232Connect.mRecevieData);
+                                            SetRS232ColumnData(RS232Connect.mReceiveData);
                                             return;
                                         }
                                         else if (deviceSetAndRead == "ethernet")
                                         {
-                                            SetEhternetColumnData(RS232Connect.mRecevieData);
+                                            SetEhternetColumnData(RS232Connect.mReceiveData);
                                             return;
                                         }
                                         else if (deviceSetAndRead == "wifi")
                                         {
-                                            SetWifiColumnData(RS232Connect.mRecevieData);
+                                            SetWifiColumnData(RS232Connect.mReceiveData);
                                             return;
                                         }
                                         else if (deviceSetAndRead == "bluetooth")
                                         {
-                                            SetBluetoothColumnData(RS232Connect.mRecevieData);
+                                            SetBluetoothColumnData(RS232Connect.mReceiveData);
                                             return;
                                         }
                                         return;
                                     }
                                     if (dataType == "SYS")
                                     {
-                                        setSysColumn(RS232Connect.mRecevieData);
+                                        setSysColumn(RS232Connect.mReceiveData);
                                         return;
                                     }
                                     if (dataType == "IP")
                                     {
-                                        setEquiryIPWindow(RS232Connect.mRecevieData);
+                                        setEquiryIPWindow(RS232Connect.mReceiveData);
                                         return;
                                     }
                                 }

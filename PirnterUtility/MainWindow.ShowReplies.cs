@@ -218,12 +218,12 @@ namespace PirnterUtility
         {
             byte[] realData = null;
             // If the reply decoded with Encoding.Default contains "FB:", it is first passed
-            // through ConvertTool.removeRedundantBtye. Otherwise the bytes are mapped onto
+            // through ConvertTool.removeRedundantByte. Otherwise the bytes are mapped onto
             // SY_SETTING unchanged. This method sets controls directly, so it must run on the UI
             // thread.
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
-                realData = ConvertTool.removeRedundantBtye(data);
+                realData = ConvertTool.removeRedundantByte(data);
             }
             else {
                 realData = data;
@@ -310,7 +310,7 @@ namespace PirnterUtility
             byte[] realData = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
-                realData = ConvertTool.removeRedundantBtye(data);
+                realData = ConvertTool.removeRedundantByte(data);
             }
             else
             {
@@ -343,13 +343,13 @@ namespace PirnterUtility
 
         private void setEquiryIPWindow(byte[] data)
         {
-            // The dialog is built and filled before widowInitial shows it, so its text boxes
+            // The dialog is built and filled before windowInitial shows it, so its text boxes
             // already hold the parsed address.
             EnqueryIP enqueryIP = new EnqueryIP();
             byte[] realData = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
-                realData = ConvertTool.removeRedundantBtye(data);
+                realData = ConvertTool.removeRedundantByte(data);
             }
             else
             {
@@ -359,7 +359,7 @@ namespace PirnterUtility
             enqueryIP.IPTxT.Text = ConvertTool.getCombineValue(data_Info.ausAddr_IP, "IP");
             enqueryIP.MaskTxt.Text = ConvertTool.getCombineValue(data_Info.ausAddr_NetMask, "MASK");
             enqueryIP.GatewayTxt.Text = ConvertTool.getCombineValue(data_Info.ausAddr_Gateway, "GATEWAY");
-            widowInitial(enqueryIP);
+            windowInitial(enqueryIP);
         }
 
         private void SetRS232ColumnData(byte[] data)
@@ -367,7 +367,7 @@ namespace PirnterUtility
             byte[] realData = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
-                realData = ConvertTool.removeRedundantBtye(data);
+                realData = ConvertTool.removeRedundantByte(data);
             }
             else
             {
@@ -435,7 +435,7 @@ namespace PirnterUtility
             byte[] realData = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
-                realData = ConvertTool.removeRedundantBtye(data);
+                realData = ConvertTool.removeRedundantByte(data);
             }
             else
             {
@@ -500,7 +500,7 @@ namespace PirnterUtility
             byte[] realData = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
-                realData = ConvertTool.removeRedundantBtye(data);
+                realData = ConvertTool.removeRedundantByte(data);
             }
             else
             {
@@ -522,7 +522,7 @@ namespace PirnterUtility
             byte[] realData = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
-                realData = ConvertTool.removeRedundantBtye(data);
+                realData = ConvertTool.removeRedundantByte(data);
             }
             else
             {
@@ -538,7 +538,7 @@ namespace PirnterUtility
             // means no match and no colons.
             string result = Regex.Replace(macStr, re, replacement);
             enqueryBTMAC.BtMaceTxt.Text = result;
-            widowInitial(enqueryBTMAC);
+            windowInitial(enqueryBTMAC);
         }
 
         public void BTNameCompare(byte[] data)
@@ -597,7 +597,7 @@ namespace PirnterUtility
             {
                 bas.NandLabel.Content = FindResource("Nand") + " : " + FindResource("BasNotExist");
             }
-            widowInitial(bas);
+            windowInitial(bas);
         }
         private void enableMStorageResult(bool isEnable)
         {
@@ -612,7 +612,7 @@ namespace PirnterUtility
             {
                 dialog.DiaglogLabel.Content = FindResource("EnabelMStorageFail") as string;
             }
-            widowInitial(dialog);
+            windowInitial(dialog);
         }
 
         private void formatResult(bool isSuccess)
@@ -626,7 +626,7 @@ namespace PirnterUtility
             {
                 dialog.DiaglogLabel.Content = FindResource("FormatFail") as string;
             }
-            widowInitial(dialog);
+            windowInitial(dialog);
         }
 
         private void setDiskInfo(string info)
@@ -665,7 +665,7 @@ namespace PirnterUtility
             diskInfoDialog.PhysicalLabel.Content = FindResource("Physical") + " : " + physical + " " + FindResource("Bytes");
             diskInfoDialog.AvailableLabel.Content = FindResource("Available") + " : " + available + " " + FindResource("Bytes");
 
-            widowInitial(diskInfoDialog);
+            windowInitial(diskInfoDialog);
         }
 
 

@@ -44,7 +44,7 @@ namespace PirnterUtility
             }
 
             WifiDefaultTimer win = new WifiDefaultTimer();
-            widowInitial(win);
+            windowInitial(win);
         }
         private void CompareBTBtn_Click(object sender, RoutedEventArgs e)
         {
@@ -296,7 +296,7 @@ namespace PirnterUtility
                     break;
                 case "WIFI":
                     win.WIFIIPAddress = WIFIIPAddress;
-                    win.WifiProtNo = WifiProtNo;
+                    win.WifiPortNo = WifiPortNo;
                     break;
                 case "RS232":
                     win.RS232PortName = RS232PortName;
@@ -308,7 +308,7 @@ namespace PirnterUtility
                 default:
                     break;
             }
-            widowInitial(win);
+            windowInitial(win);
         }
         private void FactoryDefaultBtn_Click(object sender, RoutedEventArgs e)
         {
@@ -436,7 +436,7 @@ namespace PirnterUtility
         private void FormatDiskBtn_Click(object sender, RoutedEventArgs e)
         {
             PrinterUtility.ChkFormat win = new PrinterUtility.ChkFormat();
-            widowInitial(win);
+            windowInitial(win);
             if (isFormat)
             {
                 switch (DeviceType)

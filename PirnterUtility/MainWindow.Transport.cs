@@ -94,7 +94,7 @@ namespace PirnterUtility
                                 startTimer();
                                 EnableOrDisableBtn(false);
                                 AlernDialog mDialog = new AlernDialog();
-                                widowInitial(mDialog);
+                                windowInitial(mDialog);
                                 break;
                             }
                             else if(USBConnect.isSettingOK&&!isSetWifi)
@@ -157,7 +157,7 @@ namespace PirnterUtility
                         bufferMsg = Encoding.Default.GetBytes(sizeCmd);
                         isUSBFinishReceiveData = USBConnect.USBSendCMD("ReceiveString", bufferMsg, null, this.FindResource("GNSettingComplete") as String, this.FindResource("SetFail") as String, isSetWifi);
                         // Waits until either the transport reports a timeout or a reply appears in
-                        // mRecevieData. The timeout messages go through Dispatcher.Invoke so they
+                        // mReceiveData. The timeout messages go through Dispatcher.Invoke so they
                         // can be shown from a non-UI thread.
                         while (!isUSBFinishReceiveData)
                         {
@@ -169,23 +169,23 @@ namespace PirnterUtility
                             }
                             else
                             {
-                                if (USBConnect.mRecevieData != null)
+                                if (USBConnect.mReceiveData != null)
                                 {
                                     if (dataType.Equals("ReceiveString"))
                                     {
-                                        setEquiryBTMacWindow(USBConnect.mRecevieData);
+                                        setEquiryBTMacWindow(USBConnect.mReceiveData);
 
                                     }
                                     else if(dataType.Equals("ReceiveStrAuto"))
                                     {
-                                        queryBASResutl(Encoding.Default.GetString(USBConnect.mRecevieData));
+                                        queryBASResutl(Encoding.Default.GetString(USBConnect.mReceiveData));
                                     }
                                     else if (dataType.Equals("ReceiveStrMS"))
                                     {
                                     }
                                     else if(dataType.Equals("ReceiveStrFormat"))
                                     {
-                                        if(Encoding.Default.GetString(USBConnect.mRecevieData).Contains("OK"))
+                                        if(Encoding.Default.GetString(USBConnect.mReceiveData).Contains("OK"))
                                         {
                                             formatResult(true);
                                         }
@@ -196,12 +196,12 @@ namespace PirnterUtility
                                     }
                                     else if(dataType.Equals("ReceiveStrDInfo"))
                                     {
-                                        String test = Encoding.Default.GetString(USBConnect.mRecevieData);
+                                        String test = Encoding.Default.GetString(USBConnect.mReceiveData);
                                         setDiskInfo(test);
                                     }
                                     else if(dataType.Equals("ReceiveStrBTName"))
                                     {
-                                        BTNameCompare(USBConnect.mRecevieData);
+                                        BTNameCompare(USBConnect.mReceiveData);
                                     }
                                     break;
                                 }
@@ -224,13 +224,13 @@ namespace PirnterUtility
                             }
                             else
                             {
-                                if (USBConnect.mRecevieData != null)
+                                if (USBConnect.mReceiveData != null)
                                 {
                                     // A single character of the reply decides the result: the
                                     // tenth character (index 9) must be "1" for the search to
                                     // count as successful. A reply shorter than 10 characters
                                     // makes Substring throw.
-                                    if(Encoding.Default.GetString(USBConnect.mRecevieData).Substring(9,1)=="1")
+                                    if(Encoding.Default.GetString(USBConnect.mReceiveData).Substring(9,1)=="1")
                                     {
                                         MessageBox.Show(this.FindResource("SearchOK") as String);
                                     }else
@@ -265,50 +265,50 @@ namespace PirnterUtility
                             }
                             else
                             {
-                                if (USBConnect.mRecevieData != null)
+                                if (USBConnect.mReceiveData != null)
                                 {
-                                    Console.WriteLine("result:" + Encoding.Default.GetString(USBConnect.mRecevieData));
+                                    Console.WriteLine("result:" + Encoding.Default.GetString(USBConnect.mReceiveData));
                                     if (dataType == "PI")
                                     {
                                         // The second argument is a start offset into the reply: 0
                                         // for USB here, 3 for replies read over sockets.
-                                        SetPIColumnData(USBConnect.mRecevieData, 0);
+                                        SetPIColumnData(USBConnect.mReceiveData, 0);
                                     }
                                     else if (dataType == "GN")
                                     {
-                                        SetGNColumnData(USBConnect.mRecevieData, 0);
+                                        SetGNColumnData(USBConnect.mReceiveData, 0);
                                     }
                                     else if (dataType == "SENSOR")
                                     {
-                                        SetSensorColumnData(USBConnect.mRecevieData, 0);
+                                        SetSensorColumnData(USBConnect.mReceiveData, 0);
                                     }
                                     else if (dataType == "DV")
                                     {
                                         if (deviceSetAndRead == "rs232")
                                         {
-                                            SetRS232ColumnData(USBConnect.mRecevieData);
+                                            SetRS232ColumnData(USBConnect.mReceiveData);
                                         }
                                         else if (deviceSetAndRead == "ethernet")
                                         {
-                                            SetEhternetColumnData(USBConnect.mRecevieData);
+                                            SetEhternetColumnData(USBConnect.mReceiveData);
                                         }
                                         else if (deviceSetAndRead == "wifi")
                                         {
-                                            SetWifiColumnData(USBConnect.mRecevieData);
+                                            SetWifiColumnData(USBConnect.mReceiveData);
                                         }
                                         else if (deviceSetAndRead == "bluetooth")
                                         {
-                                            SetBluetoothColumnData(USBConnect.mRecevieData);
+                                            SetBluetoothColumnData(USBConnect.mReceiveData);
                                         }
                                     }
                                     else if (dataType == "SYS")
                                     {
-                                        setSysColumn(USBConnect.mRecevieData);
+                                        setSysColumn(USBConnect.mReceiveData);
                                         
                                     }
                                     else if (dataType == "IP")
                                     {
-                                        setEquiryIPWindow(USBConnect.mRecevieData);
+                                        setEquiryIPWindow(USBConnect.mReceiveData);
                                         
                                     }
                                     break;
@@ -359,7 +359,7 @@ namespace PirnterUtility
             {
                 if (WIFIIPAddress != null)
                 {
-                    isConnectIP = SocketConnect.SocketConnectStatus(WIFIIPAddress, WifiProtNo);
+                    isConnectIP = SocketConnect.SocketConnectStatus(WIFIIPAddress, WifiPortNo);
                     Console.WriteLine("wifi connect:"+isConnectIP);
                 }
                 else
@@ -427,7 +427,7 @@ namespace PirnterUtility
                                 startTimer();
                                 EnableOrDisableBtn(false);
                                 AlernDialog mDialog = new AlernDialog();
-                                widowInitial(mDialog);
+                                windowInitial(mDialog);
                                 break;
                             }
                             else if (SocketConnect.isSettingOK && !isSetWIFI)
@@ -454,19 +454,19 @@ namespace PirnterUtility
                         // timeout check is made here, unlike on the USB path.
                         while (!SocketConnect.isReceiveData)
                         {
-                            if (SocketConnect.mRecevieData != null)
+                            if (SocketConnect.mReceiveData != null)
                             {
                                 if (dataType.Equals("ReceiveString"))
                                 {
-                                    setEquiryBTMacWindow(SocketConnect.mRecevieData);
+                                    setEquiryBTMacWindow(SocketConnect.mReceiveData);
                                 }
                                 else if (dataType.Equals("ReceiveStrAuto"))
                                 {
-                                    queryBASResutl(Encoding.Default.GetString(SocketConnect.mRecevieData));
+                                    queryBASResutl(Encoding.Default.GetString(SocketConnect.mReceiveData));
                                 }
                                 else if (dataType.Equals("ReceiveStrMS"))
                                 {
-                                    if (Encoding.Default.GetString(SocketConnect.mRecevieData).Contains("OK"))
+                                    if (Encoding.Default.GetString(SocketConnect.mReceiveData).Contains("OK"))
                                     {
                                         enableMStorageResult(true);
                                     }
@@ -477,7 +477,7 @@ namespace PirnterUtility
                                 }
                                 else if (dataType.Equals("ReceiveStrFormat"))
                                 {
-                                    if (Encoding.Default.GetString(SocketConnect.mRecevieData).Contains("OK"))
+                                    if (Encoding.Default.GetString(SocketConnect.mReceiveData).Contains("OK"))
                                     {
                                         formatResult(true);
                                     }
@@ -488,12 +488,12 @@ namespace PirnterUtility
                                 }
                                 else if(dataType.Equals("ReceiveStrDInfo"))
                                 {
-                                    String test =Encoding.Default.GetString(SocketConnect.mRecevieData);
+                                    String test =Encoding.Default.GetString(SocketConnect.mReceiveData);
                                     setDiskInfo(test);
                                 }
                                 else if (dataType.Equals("ReceiveStrBTName"))
                                 {
-                                    BTNameCompare(SocketConnect.mRecevieData);
+                                    BTNameCompare(SocketConnect.mReceiveData);
                                 }
                                 break;
                             }
@@ -505,9 +505,9 @@ namespace PirnterUtility
                         SocketConnect.SocketSendCmd("APTest", bufferMsg, null, null, null);
                         while (!SocketConnect.isReceiveData)
                         {
-                            if (SocketConnect.mRecevieData != null)
+                            if (SocketConnect.mReceiveData != null)
                             {
-                                if(Encoding.Default.GetString(SocketConnect.mRecevieData).Substring(9,1)=="1")
+                                if(Encoding.Default.GetString(SocketConnect.mReceiveData).Substring(9,1)=="1")
                                 {
                                     MessageBox.Show(this.FindResource("SearchOK") as String);
                                 }
@@ -525,47 +525,47 @@ namespace PirnterUtility
                         SocketConnect.SocketSendCmd("Size", bufferMsg, dataCmd, null, null);
                             while (!SocketConnect.isReceiveData)
                             {
-                                if (SocketConnect.mRecevieData != null)
+                                if (SocketConnect.mReceiveData != null)
                                 {
-                                    Console.WriteLine("result:" + Encoding.Default.GetString(SocketConnect.mRecevieData));
+                                    Console.WriteLine("result:" + Encoding.Default.GetString(SocketConnect.mReceiveData));
                                     if (dataType == "PI")
                                     {
-                                        SetPIColumnData(SocketConnect.mRecevieData, 3);
+                                        SetPIColumnData(SocketConnect.mReceiveData, 3);
                                     }
                                     else if (dataType == "GN")
                                     {
-                                        SetGNColumnData(SocketConnect.mRecevieData, 3);
+                                        SetGNColumnData(SocketConnect.mReceiveData, 3);
                                     }
                                     else if (dataType == "SENSOR")
                                     {
-                                        SetSensorColumnData(SocketConnect.mRecevieData, 3);
+                                        SetSensorColumnData(SocketConnect.mReceiveData, 3);
                                     }
                                     else if (dataType == "DV")
                                     {
                                         if (deviceSetAndRead == "rs232")
                                         {
-                                            SetRS232ColumnData(SocketConnect.mRecevieData);
+                                            SetRS232ColumnData(SocketConnect.mReceiveData);
                                         }
                                         else if (deviceSetAndRead == "ethernet")
                                         {
-                                            SetEhternetColumnData(SocketConnect.mRecevieData);
+                                            SetEhternetColumnData(SocketConnect.mReceiveData);
                                         }
                                         else if (deviceSetAndRead == "wifi")
                                         {
-                                            SetWifiColumnData(SocketConnect.mRecevieData);
+                                            SetWifiColumnData(SocketConnect.mReceiveData);
                                         }
                                         else if (deviceSetAndRead == "bluetooth")
                                         {
-                                            SetBluetoothColumnData(SocketConnect.mRecevieData);
+                                            SetBluetoothColumnData(SocketConnect.mReceiveData);
                                         }
                                     }
                                     else if (dataType == "SYS")
                                     {
-                                        setSysColumn(SocketConnect.mRecevieData);
+                                        setSysColumn(SocketConnect.mReceiveData);
                                     }
                                 else if (dataType == "IP")
                                 {
-                                    setEquiryIPWindow(SocketConnect.mRecevieData);
+                                    setEquiryIPWindow(SocketConnect.mReceiveData);
                                 }
                                 break;
                             }

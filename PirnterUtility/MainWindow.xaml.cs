@@ -28,7 +28,7 @@ namespace PirnterUtility {
 
         public MainWindow() {
             //check .NET Framework 4.0 is installed
-            DetectFrawework();
+            DetectFramework();
             startPingThread();
             InitializeComponent();
             setDefaultLanguage();
@@ -76,7 +76,7 @@ namespace PirnterUtility {
                         break;
                     case "WIFI":
                         imf.WIFIIPAddress = WIFIIPAddress;
-                        imf.WifiProtNo = WifiProtNo;
+                        imf.WifiPortNo = WifiPortNo;
                         break;
                     case "RS232":
                         imf.RS232PortName = RS232PortName;
@@ -86,11 +86,11 @@ namespace PirnterUtility {
                         imf.EthernetPort = EthernetPort;
                         break;
                 }                
-                widowInitial(imf);
+                windowInitial(imf);
             }
         }
 
-        public void DetectFrawework() {
+        public void DetectFramework() {
             // The check looks for a subkey named exactly "v4" under NDP. Without it a message is
             // shown and the window is closed.
             RegistryKey key = rkLocalMachine.OpenSubKey(
@@ -124,7 +124,7 @@ namespace PirnterUtility {
             Application.Current.Properties["ParitySetting"] =
                 System.IO.Ports.Parity.None;
             Application.Current.Properties["StopBitsSetting"] = System.IO.Ports.StopBits.One;
-            Application.Current.Properties["FlowContorlSetting"] =
+            Application.Current.Properties["FlowControlSetting"] =
                 System.IO.Ports.Handshake.RequestToSend;
         }
 
@@ -468,7 +468,7 @@ namespace PirnterUtility {
         }
 
 
-        public static string Resourecs;
+        public static string LanguageName;
 
         private RegistryKey rkLocalMachine = Registry.LocalMachine;
 
@@ -479,7 +479,7 @@ namespace PirnterUtility {
         private string USBpath;
 
         private string WIFIIPAddress;
-        private int WifiProtNo;
+        private int WifiPortNo;
 
         private string RS232PortName;
 

@@ -43,7 +43,7 @@ namespace PrinterTools.Tests
         {
             // As SocketConnectAndSendCmd waits: until the data came or the exchange ended without it.
             DateTime end = DateTime.Now.AddSeconds(10);
-            while (!SocketConnect.isReceiveData && SocketConnect.mRecevieData == null && DateTime.Now < end)
+            while (!SocketConnect.isReceiveData && SocketConnect.mReceiveData == null && DateTime.Now < end)
                 Thread.Sleep(10);
         }
 
@@ -88,7 +88,7 @@ namespace PrinterTools.Tests
 
                 Assert.Equal("&GET,PI,E,s\r\n&GET,PI,E,d\r\n", printer.Result);
                 // SetPrinterInfo reads the versions and the model name 3 bytes in, after "FB:".
-                Assert.Equal(info, SocketConnect.mRecevieData.Skip(3).Take(192).ToArray());
+                Assert.Equal(info, SocketConnect.mReceiveData.Skip(3).Take(192).ToArray());
             }
             finally
             {
@@ -139,7 +139,7 @@ namespace PrinterTools.Tests
 
                 Assert.True(ended);
                 Assert.True(SocketConnect.isReceiveData);
-                Assert.Null(SocketConnect.mRecevieData);
+                Assert.Null(SocketConnect.mReceiveData);
                 Assert.NotEqual(1, SocketConnect.connectStatus);
             }
             finally
@@ -158,7 +158,7 @@ namespace PrinterTools.Tests
                 WaitForReply();
 
                 Assert.True(SocketConnect.isReceiveData);
-                Assert.Null(SocketConnect.mRecevieData);
+                Assert.Null(SocketConnect.mReceiveData);
             }
             finally
             {

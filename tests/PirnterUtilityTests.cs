@@ -30,7 +30,7 @@ namespace PrinterTools.Tests
         // setSysColumn and setEquiryIPWindow read them.
         static T Parse<T>(byte[] reply)
         {
-            byte[] realData = Encoding.Default.GetString(reply).Contains("FB:") ? ConvertTool.removeRedundantBtye(reply) : reply;
+            byte[] realData = Encoding.Default.GetString(reply).Contains("FB:") ? ConvertTool.removeRedundantByte(reply) : reply;
             return (T)ConvertTool.BytesToStruct(realData, typeof(T));
         }
 

@@ -17,7 +17,7 @@ namespace PrinterUtility
         /// </summary>
         public string USBpath { get; set; }
         public string WIFIIPAddress { get; set; }
-        public int WifiProtNo { get; set; }
+        public int WifiPortNo { get; set; }
         public string RS232PortName { get; set; }
         public string EthernetIP { get; set; }
         public string EthernetPort { get; set; }
@@ -247,7 +247,7 @@ namespace PrinterUtility
             }
         }
         /// <summary>
-        /// channel "E" uses EthernetIP and EthernetPort, and "W" uses WIFIIPAddress and WifiProtNo.
+        /// channel "E" uses EthernetIP and EthernetPort, and "W" uses WIFIIPAddress and WifiPortNo.
         /// A missing address leaves connect at 0, so the failure message follows the "not set"
         /// message.
         /// </summary>
@@ -271,7 +271,7 @@ namespace PrinterUtility
             {
                 if (WIFIIPAddress != null)
                 {
-                    connect = SocketConnect.SocketConnectStatus(WIFIIPAddress, WifiProtNo);
+                    connect = SocketConnect.SocketConnectStatus(WIFIIPAddress, WifiPortNo);
                     Console.WriteLine("wifi connect:" + connect);
                 }
                 else

@@ -74,7 +74,7 @@ namespace PirnterUtility.Tool
             }
             return combineValue;
         }
-        public static byte[] removeRedundantBtye(byte[] recBuffer)
+        public static byte[] removeRedundantByte(byte[] recBuffer)
         {
             List<byte> removed = recBuffer.ToList();
            

@@ -12,7 +12,7 @@ namespace PirnterUtility.Tool
         //one port for the whole program, FWTool keeps it and sets its own settings on it
         public static SerialPort mSerialPort = new SerialPort();
         public static bool isReceiveData = false;
-        public static byte[] mRecevieData = null;
+        public static byte[] mReceiveData = null;
         public static bool isTimeout = false;
         public static bool isSettingOK = false;
 
@@ -33,8 +33,8 @@ namespace PirnterUtility.Tool
                     mSerialPort.Parity = (Parity)Application.Current.Properties["ParitySetting"];
                 if (Application.Current.Properties["StopBitsSetting"] is StopBits)
                     mSerialPort.StopBits = (StopBits)Application.Current.Properties["StopBitsSetting"];
-                if (Application.Current.Properties["FlowContorlSetting"] is Handshake)
-                    mSerialPort.Handshake = (Handshake)Application.Current.Properties["FlowContorlSetting"];
+                if (Application.Current.Properties["FlowControlSetting"] is Handshake)
+                    mSerialPort.Handshake = (Handshake)Application.Current.Properties["FlowControlSetting"];
                 //a printer that does not answer ends the exchange with a TimeoutException
                 mSerialPort.ReadTimeout = 3000;
                 mSerialPort.Open();
@@ -74,7 +74,7 @@ namespace PirnterUtility.Tool
         public static bool SerialPortSendCMD(string cmdType, byte[] data, string dataCmd, string msg, string errMsg, bool isSetWifi)
         {
             isReceiveData = false;
-            mRecevieData = null;
+            mReceiveData = null;
             isTimeout = false;
             isSettingOK = false;
             try
@@ -88,17 +88,17 @@ namespace PirnterUtility.Tool
                     System.Console.WriteLine(dataLength);
                     byte[] infoBytes = Encoding.Default.GetBytes(dataCmd);
                     mSerialPort.Write(infoBytes, 0, infoBytes.Length);
-                    mRecevieData = ReadReply(dataLength + 5);
+                    mReceiveData = ReadReply(dataLength + 5);
                 }
                 else if (cmdType == "ReceiveString")
                 {
-                    mRecevieData = ReadReply(0);
+                    mReceiveData = ReadReply(0);
                 }
                 else if (cmdType == "APTest")
                 {
                     //the printer answers once it has searched for the access point
                     Thread.Sleep(11500);
-                    mRecevieData = ReadReply(0);
+                    mReceiveData = ReadReply(0);
                 }
                 else if (cmdType == "Set")
                 {

@@ -59,7 +59,7 @@ namespace PirnterUtility.Tool
                         n = SocketClient.Receive(recvData, received, recvData.Length - received, SocketFlags.None);
 
                     System.Console.WriteLine(Encoding.Default.GetString(recvData));
-                    mRecevieData = recvData;
+                    mReceiveData = recvData;
                 }
                 catch (Exception ex)
                 {
@@ -79,7 +79,7 @@ namespace PirnterUtility.Tool
                     SocketClient.Receive(recvData);
 
                     System.Console.WriteLine(Encoding.Default.GetString(recvData));
-                    mRecevieData = recvData;
+                    mReceiveData = recvData;
                 }
                 catch (Exception ex)
                 {
@@ -100,7 +100,7 @@ namespace PirnterUtility.Tool
                     SocketClient.Receive(recvData);
 
                     System.Console.WriteLine("ap"+Encoding.Default.GetString(recvData));
-                    mRecevieData = recvData;
+                    mReceiveData = recvData;
                 }
                 catch (Exception ex)
                 {
@@ -195,13 +195,13 @@ namespace PirnterUtility.Tool
         }
 
         public static bool isReceiveData = false;
-        public static byte[] mRecevieData = null;
+        public static byte[] mReceiveData = null;
         public static int connectStatus = 0;
         public static bool isSettingOK = false;
         public static bool SocketSendCmd(string cmdType, byte[] data,string dataCmd,string msg,string errMsg)
         {
             isReceiveData = false;
-            mRecevieData = null;
+            mReceiveData = null;
             isSettingOK = false;
             if (TimeoutObject.WaitOne(3000, false) && connectStatus == 1)
             {
