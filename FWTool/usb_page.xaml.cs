@@ -120,8 +120,8 @@ namespace FWTool
         //選用的USB印表機改變(改device path)
         private void USBDeviceList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            USB ConnecttDevice = USBDeviceList.SelectedItem as USB;
-            if (ConnecttDevice == null)
+            USB selectedDevice = USBDeviceList.SelectedItem as USB;
+            if (selectedDevice == null)
             {
                 return;
             }
@@ -131,10 +131,10 @@ namespace FWTool
             {
                 foreach (var deviceClasses in rkEnum.GetSubKeyNames())
                 {
-                    if (deviceClasses.Contains("##?#USB#VID") && deviceClasses.Contains(ConnecttDevice.VIDPID) && deviceClasses.Contains(ConnecttDevice.SN))
+                    if (deviceClasses.Contains("##?#USB#VID") && deviceClasses.Contains(selectedDevice.VIDPID) && deviceClasses.Contains(selectedDevice.SN))
                     {
                         // "##?#USB#VID_..." becomes "\\?\usb#vid_...", the serial number keeps its casing.
-                        USBpath = (@"\\?\" + deviceClasses.ToLower().Substring(4)).Replace(ConnecttDevice.SN.ToLower(), ConnecttDevice.SN);
+                        USBpath = (@"\\?\" + deviceClasses.ToLower().Substring(4)).Replace(selectedDevice.SN.ToLower(), selectedDevice.SN);
                         Console.WriteLine(USBpath);
                         break;
                     }

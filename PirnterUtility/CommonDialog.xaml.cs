@@ -3,7 +3,7 @@ using System.Windows;
 namespace PirnterUtility
 {
     /// <summary>
-    /// A one-message dialog. The caller sets DiaglogLabel before it opens the window. Being in
+    /// A one-message dialog. The caller sets DialogLabel before it opens the window. Being in
     /// this namespace, it is the CommonDialog that MainWindow finds before Microsoft.Win32's.
     /// </summary>
     public partial class CommonDialog : Window

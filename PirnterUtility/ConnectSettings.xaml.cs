@@ -53,7 +53,7 @@ namespace PirnterUtility
         void InitialUI()
         {
 
-            // The order here must match the index cases below and in RS232SettngChanged. For
+            // The order here must match the index cases below and in RS232SettingChanged. For
             // example, 9600 is index 3.
             System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
             list.Add(1200);
@@ -172,7 +172,7 @@ namespace PirnterUtility
         /// silently stops its value from updating. Setting SelectedIndex in InitialUI also raises
         /// this handler, which is how restored values reach the properties.
         /// </summary>
-        void RS232SettngChanged(object sender, SelectionChangedEventArgs e)
+        void RS232SettingChanged(object sender, SelectionChangedEventArgs e)
         {
 
 

@@ -26,7 +26,7 @@ namespace PirnterUtility
         private delegate void getOptionDeviceDelegate(int deviceCode);
         private delegate void EnableOrDisableBtnDelegate(Boolean isEnable);
         private delegate void ReceiveComboboxUIUpdateDelegate(ComboBox comboboxName, int index);
-        private delegate void getPrinterSatusDelegate(int err);
+        private delegate void showPrinterStatusDelegate(int err);
         private delegate void MessageBoxUIUpdateDelegate(string msg);
         private delegate void ReceiveMessageUIUpdateDelegate(TextBox txtName, string msg);
     }

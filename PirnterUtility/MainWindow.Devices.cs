@@ -34,11 +34,11 @@ namespace PirnterUtility
                     {
                         string DeviceInstance = (string)rkEnum.OpenSubKey(deviceClasses).GetValue("DeviceInstance");
                         string USBSN = null;
-                        string USBVIPPID = null;
+                        string usbVIDPID = null;
                         // DeviceInstance has the form bus\vid-pid\serial, so index 1 is the
                         // VID/PID and index 2 the serial. A value with fewer than three parts
                         // throws here.
-                        USBVIPPID = DeviceInstance.Split('\\')[1];
+                        usbVIDPID = DeviceInstance.Split('\\')[1];
                         USBSN = DeviceInstance.Split('\\')[2];
                         RegistryKey rkEnumSub = rkEnum.OpenSubKey(deviceClasses + "\\#\\Device Parameters");
                         string USBPortDescription = null;
@@ -70,9 +70,9 @@ namespace PirnterUtility
                                 {
                                     DeviceType = "usb",
                                     USBSN = USBSN,
-                                    USBPortDescritption = USBPortDescription,
+                                    USBPortDescription = USBPortDescription,
                                     USBDeviceInstance = DeviceInstance,
-                                    USBVIDPID = USBVIPPID,
+                                    USBVIDPID = usbVIDPID,
                                     USBisLinked = USBisLinked,
                                     USBPortName = "USB" + USBPortNumber.ToString("D3")
                                 };
@@ -91,7 +91,7 @@ namespace PirnterUtility
                                     DeviceType = "usb",
                                     USBSN = USBSN,
                                     USBDeviceInstance = DeviceInstance,
-                                    USBVIDPID = USBVIPPID,
+                                    USBVIDPID = usbVIDPID,
                                     USBPortName = "USB" + USBPortNumber.ToString("D3")
                                 };
                                 deviceList.Add(device);
@@ -103,9 +103,9 @@ namespace PirnterUtility
                                 {
                                     DeviceType = "usb",
                                     USBSN = USBSN,
-                                    USBPortDescritption = USBPortDescription,
+                                    USBPortDescription = USBPortDescription,
                                     USBDeviceInstance = DeviceInstance,
-                                    USBVIDPID = USBVIPPID,
+                                    USBVIDPID = usbVIDPID,
                                     USBPortName = "USB" + USBPortNumber.ToString("D3")
                                 };
 
@@ -137,7 +137,7 @@ namespace PirnterUtility
                     {
                         // Registry key names under USBPRINT use underscores for spaces, so the
                         // description is converted the same way before the comparison.
-                        if (data.USBPortDescritption != null && data.USBPortDescritption.Replace(" ", "_").Contains(USBDescription))
+                        if (data.USBPortDescription != null && data.USBPortDescription.Replace(" ", "_").Contains(USBDescription))
                         {
                             data.USBPortName = (string)rkEnumFinal.GetValue("PortName");
                         }
@@ -339,7 +339,7 @@ namespace PirnterUtility
         {
             if (USBRadio.IsChecked == true)
             {
-                Device ConnecttDevice = DeviceSelect.SelectedItem as Device;
+                Device selectedDevice = DeviceSelect.SelectedItem as Device;
                 string lastPath = null;
                 RegistryKey rkEnum = rkLocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Control\\DeviceClasses\\{28d78fad-5a12-11d1-ae5b-0000f803a8c2}");
                 if (rkEnum != null)
@@ -350,7 +350,7 @@ namespace PirnterUtility
                         // A device matches only when both its VID/PID part and its serial number
                         // occur in the subkey name. The first match wins, and a null selection
                         // never matches.
-                        if (deviceClasses.Contains("##?#USB#VID") && ConnecttDevice != null && deviceClasses.Contains(ConnecttDevice.USBVIDPID) && deviceClasses.Contains(ConnecttDevice.USBSN))
+                        if (deviceClasses.Contains("##?#USB#VID") && selectedDevice != null && deviceClasses.Contains(selectedDevice.USBVIDPID) && deviceClasses.Contains(selectedDevice.USBSN))
                         {
                             // The subkey name is lower-cased and its first four characters are
                             // replaced by the \\?\ prefix to form a device path. Lower-casing
@@ -365,7 +365,7 @@ namespace PirnterUtility
                    {
                         // Puts the serial number back in its own casing inside the otherwise
                         // lower-case path.
-                        USBpath = lastPath.Replace(ConnecttDevice.USBSN.ToLower(), ConnecttDevice.USBSN);
+                        USBpath = lastPath.Replace(selectedDevice.USBSN.ToLower(), selectedDevice.USBSN);
                         Console.WriteLine(USBpath);
                    }
                 }
@@ -374,10 +374,10 @@ namespace PirnterUtility
             {
                 if (DeviceSelect.SelectedIndex != -1)
                 {
-                    Device ConnecttDevice = DeviceSelect.SelectedItem as Device;
-                    WIFIIPAddress = ConnecttDevice.WIFIIP;
+                    Device selectedDevice = DeviceSelect.SelectedItem as Device;
+                    WIFIIPAddress = selectedDevice.WIFIIP;
                     // This cast throws if WIFIPort is null.
-                    WifiPortNo = (int)ConnecttDevice.WIFIPort;
+                    WifiPortNo = (int)selectedDevice.WIFIPort;
 
                 }
 
@@ -386,18 +386,18 @@ namespace PirnterUtility
             {
                 if (DeviceSelect.SelectedIndex != -1)
                 {
-                    Device ConnecttDevice = DeviceSelect.SelectedItem as Device;
-                    RS232PortName = ConnecttDevice.RS232PortName;
+                    Device selectedDevice = DeviceSelect.SelectedItem as Device;
+                    RS232PortName = selectedDevice.RS232PortName;
                 }
             }
             else if(EthernetRadio.IsChecked == true)
             {
                 if (DeviceSelect.SelectedIndex != -1)
                 {
-                    Device ConnecttDevice = DeviceSelect.SelectedItem as Device;
-                    EthernetIP = ConnecttDevice.EthernetIP;
-                    EthernetPort = ConnecttDevice.EthernetPort;
-                    NetMacAddLabel.Content = ConnecttDevice.EthernetMac;
+                    Device selectedDevice = DeviceSelect.SelectedItem as Device;
+                    EthernetIP = selectedDevice.EthernetIP;
+                    EthernetPort = selectedDevice.EthernetPort;
+                    NetMacAddLabel.Content = selectedDevice.EthernetMac;
 
                 }
             }
@@ -411,17 +411,17 @@ namespace PirnterUtility
                 case 0:
                     LoadLanguage("zh-TW");
                     LanguageName = "zh-TW";
-                    setLableUnitType(unitType);
+                    setLabelUnitType(unitType);
                     break;
                 case 1:
                     LoadLanguage("zh-CN");
                     LanguageName = "zh-CN";
-                    setLableUnitType(unitType);
+                    setLabelUnitType(unitType);
                     break;
                 case 2:
                     LoadLanguage("en-US");
                     LanguageName = "en-US";
-                    setLableUnitType(unitType);
+                    setLabelUnitType(unitType);
                     break;
             }
             // Persists the chosen culture name so that setDefaultLanguage restores it at the next
@@ -620,7 +620,7 @@ namespace PirnterUtility
         {
 
 
-            BluetoothClient btClien = new BluetoothClient();
+            BluetoothClient btClient = new BluetoothClient();
 
 
 
@@ -632,8 +632,8 @@ namespace PirnterUtility
             // acknowledges it. DiscoverDevices then blocks the calling thread until the search
             // ends.
             MessageBox.Show(this.FindResource("BTSearch") as string);
-            using (btClien)
-                return btClien.DiscoverDevices().ToArray();
+            using (btClient)
+                return btClient.DiscoverDevices().ToArray();
 
 
         }

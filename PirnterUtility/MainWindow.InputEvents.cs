@@ -55,7 +55,7 @@ namespace PirnterUtility
           Config.isReferenceYChanged = true;
           break;
         case "CutNumberTxt":
-          Config.isCutNmberChanged = true;
+          Config.isCutNumberChanged = true;
           break;
       }
     }
@@ -90,7 +90,7 @@ namespace PirnterUtility
           Config.isDrawReverseChanged = true;
           break;
         case "PostPrintActionCom":
-          Config.isAfterPirntChanged = true;
+          Config.isAfterPrintChanged = true;
           break;
         case "OnDemandCom":
           Config.isOnDemandChanged = true;
@@ -123,7 +123,7 @@ namespace PirnterUtility
     private void LimitChk_LostFocus(object sender, RoutedEventArgs e)
     {
       TextBox txt = (TextBox)sender;
-      checkIfExeedLimit(txt, unitType);
+      checkIfExceedLimit(txt, unitType);
     }
 
     /// <summary>
@@ -133,7 +133,7 @@ namespace PirnterUtility
     /// numeric box, lands in the catch block and resets the box to "0". This also applies to boxes
     /// whose own default is "1".
     /// </summary>
-    public void checkIfExeedLimit(TextBox txt, string unitType)
+    public void checkIfExceedLimit(TextBox txt, string unitType)
     {
       if (txt.Text != "")
       {
@@ -310,9 +310,9 @@ namespace PirnterUtility
       Config.isReferenceXChanged = false;
       Config.isReferenceYChanged = false;
       Config.isDrawReverseChanged = false;
-      Config.isAfterPirntChanged = false;
+      Config.isAfterPrintChanged = false;
       Config.isOnDemandChanged = false;
-      Config.isCutNmberChanged = false;
+      Config.isCutNumberChanged = false;
       Config.isCutActionChanged = false;
       Config.isCutModeChanged = false;
       Config.isBackAfterCutChanged = false;
@@ -323,21 +323,21 @@ namespace PirnterUtility
     private void WifiMode_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
       // Index 0 hides both the module and IP columns, which shows the AP name fields instead.
-      if (WifiModeCome.SelectedIndex == 0)
+      if (WifiModeCom.SelectedIndex == 0)
       {
         //ModuleMode
         WifiColumnVisibility(Visibility.Collapsed, Visibility.Collapsed);
       }
-      else if (WifiModeCome.SelectedIndex == 1)
+      else if (WifiModeCom.SelectedIndex == 1)
       {
         WifiColumnVisibility(Visibility.Visible, Visibility.Visible);
         // when init , make it is not -1
-        if (IPModeCome.SelectedIndex == 0 || IPModeCome.SelectedIndex == -1)
+        if (IPModeCom.SelectedIndex == 0 || IPModeCom.SelectedIndex == -1)
         { 
           //Static IP
           IPAddrBoxIsEnabled(true, Color.FromArgb(0, 66, 66, 66),113);
         }
-        else if(IPModeCome.SelectedIndex==1)
+        else if(IPModeCom.SelectedIndex==1)
         {
           //DHCP
           IPAddrBoxIsEnabled(false, Color.FromArgb(255, 66, 66, 66),113);
@@ -345,18 +345,18 @@ namespace PirnterUtility
       }
     }
 
-    private void IPModeCome_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    private void IPModeCom_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
       // Setting this index can also raise WifiMode_SelectionChanged, which runs the same
       // visibility and IP-box logic before the lines below repeat it.
-      WifiModeCome.SelectedIndex = 1;
+      WifiModeCom.SelectedIndex = 1;
       WifiColumnVisibility(Visibility.Visible, Visibility.Visible);
-      if (IPModeCome.SelectedIndex == 0)
+      if (IPModeCom.SelectedIndex == 0)
       { 
           //Static IP          
           IPAddrBoxIsEnabled(true, Color.FromArgb(0, 66, 66, 66),113);
       }
-      else if (IPModeCome.SelectedIndex == 1)
+      else if (IPModeCom.SelectedIndex == 1)
       {
         //DHCP
           IPAddrBoxIsEnabled(false, Color.FromArgb(255, 66, 66, 66),113);
@@ -367,19 +367,19 @@ namespace PirnterUtility
     /// The same brush colour is used for background and border, and all three address boxes are
     /// kept the same width.
     /// </summary>
-    private void IPAddrBoxIsEnabled(bool isEnabled, Color bakcgroundcolor,int uiWidth) {
+    private void IPAddrBoxIsEnabled(bool isEnabled, Color backgroundColor,int uiWidth) {
       IPTxt.IsEnabled = isEnabled;
       MaskTxt.IsEnabled = isEnabled;
       GatewayTxt.IsEnabled = isEnabled;
 
-      IPTxt.Background = new SolidColorBrush(bakcgroundcolor);
-      IPTxt.BorderBrush = new SolidColorBrush(bakcgroundcolor);
+      IPTxt.Background = new SolidColorBrush(backgroundColor);
+      IPTxt.BorderBrush = new SolidColorBrush(backgroundColor);
       IPTxt.Width = uiWidth;
-      MaskTxt.Background = new SolidColorBrush(bakcgroundcolor);
-      MaskTxt.BorderBrush = new SolidColorBrush(bakcgroundcolor);
+      MaskTxt.Background = new SolidColorBrush(backgroundColor);
+      MaskTxt.BorderBrush = new SolidColorBrush(backgroundColor);
       MaskTxt.Width = uiWidth;
-      GatewayTxt.Background = new SolidColorBrush(bakcgroundcolor);
-      GatewayTxt.BorderBrush = new SolidColorBrush(bakcgroundcolor);
+      GatewayTxt.Background = new SolidColorBrush(backgroundColor);
+      GatewayTxt.BorderBrush = new SolidColorBrush(backgroundColor);
       GatewayTxt.Width = uiWidth;
     }
 
@@ -388,45 +388,45 @@ namespace PirnterUtility
     /// collapsed and hidden when they are visible. Any other Visibility value, such as Hidden,
     /// leaves the AP name row as it was.
     /// </summary>
-    private void WifiColumnVisibility(Visibility isModuleVivsible, Visibility isIPVisibility)
+    private void WifiColumnVisibility(Visibility moduleVisibility, Visibility ipVisibility)
     {
-      if (isModuleVivsible == Visibility.Visible)
+      if (moduleVisibility == Visibility.Visible)
       {
         APNameLabel.Visibility = Visibility.Collapsed;
         APNameTxt.Visibility = Visibility.Collapsed;
       }
-      else if (isModuleVivsible == Visibility.Collapsed)
+      else if (moduleVisibility == Visibility.Collapsed)
       {
         APNameLabel.Visibility = Visibility.Visible;
         APNameTxt.Visibility = Visibility.Visible;
       }
 
-      SSIDNoteLabel.Visibility = isModuleVivsible;
-      APSSIDTxt.Visibility = isModuleVivsible;
-      AuthCom.Visibility = isModuleVivsible;
-      EncrypCom.Visibility = isModuleVivsible;
-      PwdTxt.Visibility = isModuleVivsible;
-      APSSIDLabel.Visibility = isModuleVivsible;
-      AuthLabel.Visibility = isModuleVivsible;
-      EncryLabel.Visibility = isModuleVivsible;
-      PwdLabel.Visibility = isModuleVivsible;
-      SearchAPBtn.Visibility = isModuleVivsible;
+      SSIDNoteLabel.Visibility = moduleVisibility;
+      APSSIDTxt.Visibility = moduleVisibility;
+      AuthCom.Visibility = moduleVisibility;
+      EncryptCom.Visibility = moduleVisibility;
+      PwdTxt.Visibility = moduleVisibility;
+      APSSIDLabel.Visibility = moduleVisibility;
+      AuthLabel.Visibility = moduleVisibility;
+      EncryptLabel.Visibility = moduleVisibility;
+      PwdLabel.Visibility = moduleVisibility;
+      SearchAPBtn.Visibility = moduleVisibility;
 
-      IPModeLabel.Visibility = isModuleVivsible;
-      PrinterNameLabel.Visibility = isModuleVivsible;
-      PortNumberLabel.Visibility = isModuleVivsible;
+      IPModeLabel.Visibility = moduleVisibility;
+      PrinterNameLabel.Visibility = moduleVisibility;
+      PortNumberLabel.Visibility = moduleVisibility;
 
-      IPModeCome.Visibility = isModuleVivsible;
-      PrinterNameTxt.Visibility = isModuleVivsible;
-      PortNoTxt.Visibility = isModuleVivsible;
-      PortNoTxt.Visibility = isModuleVivsible;
+      IPModeCom.Visibility = moduleVisibility;
+      PrinterNameTxt.Visibility = moduleVisibility;
+      PortNoTxt.Visibility = moduleVisibility;
+      PortNoTxt.Visibility = moduleVisibility;
 
-      IPTxt.Visibility = isIPVisibility;
-      GatewayTxt.Visibility = isIPVisibility;
-      MaskTxt.Visibility = isIPVisibility;
-      IPAddressLabel.Visibility = isIPVisibility;
-      GatewayLabel.Visibility = isIPVisibility;
-      MaskLabel.Visibility = isIPVisibility;
+      IPTxt.Visibility = ipVisibility;
+      GatewayTxt.Visibility = ipVisibility;
+      MaskTxt.Visibility = ipVisibility;
+      IPAddressLabel.Visibility = ipVisibility;
+      GatewayLabel.Visibility = ipVisibility;
+      MaskLabel.Visibility = ipVisibility;
     }
 
     /// <summary>
@@ -535,7 +535,7 @@ namespace PirnterUtility
     /// Builds labels such as "LabelWidth(mm)" from the localized resource plus the unit name. Call
     /// this again after a language or unit change to keep the text in step.
     /// </summary>
-    private void setLableUnitType(string type)
+    private void setLabelUnitType(string type)
     {
       LabelWidthLab.Content = this.FindResource("LabelWidth")+"(" + type + ")";
       LabelHeightLab.Content = this.FindResource("LabelHeight")+"(" + type + ")";
@@ -549,11 +549,11 @@ namespace PirnterUtility
     }
 
     //Ethernet DHCP or Static IP
-    private void NetIPModeCome_SelectionChanged(object sender, SelectionChangedEventArgs e)
+    private void NetIPModeCom_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
       // Index 0 shows the address fields and any other index hides them. As in the Wi-Fi box,
       // index 0 is Static IP.
-      if (NetIPModeCome.SelectedIndex == 0)
+      if (NetIPModeCom.SelectedIndex == 0)
       {
         NetIPTxt.Visibility = Visibility.Visible;
         NetGatewayTxt.Visibility = Visibility.Visible;

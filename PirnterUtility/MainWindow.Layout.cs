@@ -14,10 +14,10 @@ namespace PirnterUtility
         /// </summary>
         internal TextBox PirnterModuleNameTxt;
         internal TextBox PirnterSNTxt;
-        internal TextBox KernelVesionTxt;
+        internal TextBox KernelVersionTxt;
         internal TextBox PirnterStatusTxt;
         internal TextBox uBootVersionTxt;
-        internal TextBox BootstrapeVersionTxt;
+        internal TextBox BootstrapVersionTxt;
         internal TextBox PrintedLengthTxt;
         internal TextBox PrintedLabelsTxt;
         internal TextBox CuttedCountTxt;
@@ -32,7 +32,7 @@ namespace PirnterUtility
         internal Button ScanDeviceBtn;
         internal Button ScanEthernetBtn;
         internal ComboBox UnitCom;
-        internal Button UnitChageToolBtn;
+        internal Button UnitChangeToolBtn;
         internal ComboBox language;
 
         internal Label LabelWidthLab;
@@ -70,7 +70,7 @@ namespace PirnterUtility
         internal ComboBox CutModeCom;
         internal ComboBox TypeCom;
         internal ComboBox ReverseSensorCom;
-        internal Button DefalutGNBtn;
+        internal Button DefaultGNBtn;
         internal Button ReadGNBtn;
         internal Button WriteGNBtn;
 
@@ -81,7 +81,7 @@ namespace PirnterUtility
         internal StackPanel SysPanelLeft;
         internal ComboBox AutoEmulateCom;
         internal ComboBox EmulationTypeCom;
-        internal ComboBox StorageDeveCom;
+        internal ComboBox StorageDevCom;
         internal TextBox AutoRunFileTxt;
         internal Label CharBitLab;
         internal Label CodePageLab;
@@ -117,7 +117,7 @@ namespace PirnterUtility
         internal Image WifiDeviceImg;
         internal Label WifiStatusLabel;
         internal Button UpdatePI_W;
-        internal ComboBox WifiModeCome;
+        internal ComboBox WifiModeCom;
         internal Image WifiConnectImg;
         internal Label WifiConnectLabel;
         internal Label SSIDNoteLabel;
@@ -132,16 +132,16 @@ namespace PirnterUtility
         internal TextBox APNameTxt;
         internal TextBox APSSIDTxt;
         internal ComboBox AuthCom;
-        internal ComboBox IPModeCome;
+        internal ComboBox IPModeCom;
         internal TextBox PrinterNameTxt;
         internal TextBox PortNoTxt;
-        internal Label EncryLabel;
+        internal Label EncryptLabel;
         internal Label PwdLabel;
         internal Label IPAddressLabel;
         internal Label GatewayLabel;
         internal Label MaskLabel;
         internal StackPanel WifiPanelRight;
-        internal ComboBox EncrypCom;
+        internal ComboBox EncryptCom;
         internal TextBox PwdTxt;
         internal IPAddrBox IPTxt;
         internal IPAddrBox GatewayTxt;
@@ -178,7 +178,7 @@ namespace PirnterUtility
         internal Label NetMacAddLabel;
         internal Button SearchDHCPIPBtn;
         internal StackPanel EthernetPanelLeft;
-        internal ComboBox NetIPModeCome;
+        internal ComboBox NetIPModeCom;
         internal TextBox NetPrinterNameTxt;
         internal TextBox NetPortNoTxt;
         internal Label NetIPLabel;
@@ -220,15 +220,15 @@ namespace PirnterUtility
             var infoPanel = new WrapPanel();
             PirnterModuleNameTxt = AddTo(infoPanel, new TextBox());
             PirnterSNTxt = AddTo(infoPanel, new TextBox());
-            KernelVesionTxt = AddTo(infoPanel, new TextBox());
+            KernelVersionTxt = AddTo(infoPanel, new TextBox());
             PirnterStatusTxt = AddTo(infoPanel, new TextBox());
             uBootVersionTxt = AddTo(infoPanel, new TextBox());
-            BootstrapeVersionTxt = AddTo(infoPanel, new TextBox());
+            BootstrapVersionTxt = AddTo(infoPanel, new TextBox());
             PrintedLengthTxt = AddTo(infoPanel, new TextBox());
             PrintedLabelsTxt = AddTo(infoPanel, new TextBox());
             CuttedCountTxt = AddTo(infoPanel, new TextBox());
             DPITxt = AddTo(infoPanel, new TextBox());
-            UpdatePIBtn = AddButton(infoPanel, UpdatPIButton_Click);
+            UpdatePIBtn = AddButton(infoPanel, UpdatePIBtn_Click);
             UpdatePIBtn.Content = "Update";
             header.Children.Add(infoPanel);
 
@@ -249,8 +249,8 @@ namespace PirnterUtility
             ScanEthernetBtn = AddButton(connectPanel, ScanEthernetBtn_Click);
             ScanEthernetBtn.Content = "Search";
             UnitCom = AddComboBox(connectPanel, UnitCom_SelectionChanged);
-            UnitChageToolBtn = AddButton(connectPanel, UnitChageToolBtn_Click);
-            UnitChageToolBtn.Content = "Unit Converter";
+            UnitChangeToolBtn = AddButton(connectPanel, UnitChangeToolBtn_Click);
+            UnitChangeToolBtn.Content = "Unit Converter";
             language = AddComboBox(connectPanel, Language_SelectionChanged);
             language.ItemsSource = PirnterUtility.Tool.ListItems.getLanguageList();
             AddButton(connectPanel, AboutButton_Click).Content = "About";
@@ -316,8 +316,8 @@ namespace PirnterUtility
             TypeCom = AddComboBox(GNPanelRight, GNCombobox_SelectionChanged);
             ReverseSensorCom = AddComboBox(GNPanelRight, GNCombobox_SelectionChanged);
             var gnButtons = Row();
-            DefalutGNBtn = AddButton(gnButtons, DefalutGNBtn_Click);
-            DefalutGNBtn.Content = "Default";
+            DefaultGNBtn = AddButton(gnButtons, DefaultGNBtn_Click);
+            DefaultGNBtn.Content = "Default";
             ReadGNBtn = AddButton(gnButtons, ReadConfigurationButton_Click);
             ReadGNBtn.Content = "Read";
             WriteGNBtn = AddButton(gnButtons, CompleteSettingButton_Click);
@@ -337,7 +337,7 @@ namespace PirnterUtility
             SysPanelLeft = new StackPanel();
             AutoEmulateCom = AddComboBox(SysPanelLeft, AutoEmulateCom_SelectionChanged);
             EmulationTypeCom = AddComboBox(SysPanelLeft, null);
-            StorageDeveCom = AddComboBox(SysPanelLeft, null);
+            StorageDevCom = AddComboBox(SysPanelLeft, null);
             AutoRunFileTxt = AddTo(SysPanelLeft, new TextBox());
             var sysRightLabels = new StackPanel();
             CharBitLab = AddTo(sysRightLabels, new Label());
@@ -401,7 +401,7 @@ namespace PirnterUtility
             WifiStatusLabel.Content = "Not ready";
             UpdatePI_W = AddButton(wifiTop, UpdatePI_W_Click);
             UpdatePI_W.Content = "Update";
-            WifiModeCome = AddComboBox(wifiTop, WifiMode_SelectionChanged);
+            WifiModeCom = AddComboBox(wifiTop, WifiMode_SelectionChanged);
             WifiConnectImg = AddTo(wifiTop, new Image());
             WifiConnectLabel = AddTo(wifiTop, new Label());
             WifiConnectLabel.Content = "Disconnected";
@@ -426,12 +426,12 @@ namespace PirnterUtility
             APNameTxt = AddTo(WifiPanelLeft, new TextBox());
             APSSIDTxt = AddTo(WifiPanelLeft, new TextBox());
             AuthCom = AddComboBox(WifiPanelLeft, null);
-            IPModeCome = AddComboBox(WifiPanelLeft, IPModeCome_SelectionChanged);
+            IPModeCom = AddComboBox(WifiPanelLeft, IPModeCom_SelectionChanged);
             PrinterNameTxt = AddTo(WifiPanelLeft, new TextBox());
             PortNoTxt = AddLimitedTextBox(WifiPanelLeft, NumberWithoutDotValidationTextBox, false);
             var wifiRightLabels = new StackPanel();
-            EncryLabel = AddTo(wifiRightLabels, new Label());
-            EncryLabel.Content = "Encryption";
+            EncryptLabel = AddTo(wifiRightLabels, new Label());
+            EncryptLabel.Content = "Encryption";
             PwdLabel = AddTo(wifiRightLabels, new Label());
             PwdLabel.Content = "Password";
             IPAddressLabel = AddTo(wifiRightLabels, new Label());
@@ -441,7 +441,7 @@ namespace PirnterUtility
             MaskLabel = AddTo(wifiRightLabels, new Label());
             MaskLabel.Content = "Subnet Mask";
             WifiPanelRight = new StackPanel();
-            EncrypCom = AddComboBox(WifiPanelRight, null);
+            EncryptCom = AddComboBox(WifiPanelRight, null);
             PwdTxt = AddTo(WifiPanelRight, new TextBox());
             IPTxt = AddTo(WifiPanelRight, new IPAddrBox());
             GatewayTxt = AddTo(WifiPanelRight, new IPAddrBox());
@@ -507,7 +507,7 @@ namespace PirnterUtility
             SearchDHCPIPBtn = AddButton(etherTop, SearchDHCPIPBtn_Click);
             SearchDHCPIPBtn.Content = "Query IP";
             EthernetPanelLeft = new StackPanel();
-            NetIPModeCome = AddComboBox(EthernetPanelLeft, NetIPModeCome_SelectionChanged);
+            NetIPModeCom = AddComboBox(EthernetPanelLeft, NetIPModeCom_SelectionChanged);
             NetPrinterNameTxt = AddTo(EthernetPanelLeft, new TextBox());
             NetPortNoTxt = AddLimitedTextBox(EthernetPanelLeft, NumberWithoutDotValidationTextBox, false);
             var etherRightLabels = new StackPanel();

@@ -351,7 +351,7 @@ namespace PirnterUtility
             windowInitial(widowConnectSettings);
         }
 
-        private void UnitChageToolBtn_Click(object sender, RoutedEventArgs e)
+        private void UnitChangeToolBtn_Click(object sender, RoutedEventArgs e)
         {
             UnitConverter widowUnitConverter = new UnitConverter();
             windowInitial(widowUnitConverter);
@@ -369,7 +369,7 @@ namespace PirnterUtility
         //=============== 設備初始化 =================
         //
 
-        private void UpdatPIButton_Click(object sender, RoutedEventArgs e)
+        private void UpdatePIBtn_Click(object sender, RoutedEventArgs e)
         {
             sendPICMD();
         }
@@ -489,7 +489,7 @@ namespace PirnterUtility
             }
         }
 
-        private void DefalutGNBtn_Click(object sender, RoutedEventArgs e)
+        private void DefaultGNBtn_Click(object sender, RoutedEventArgs e)
         {
             switch (DeviceType)
             {

@@ -69,41 +69,41 @@ namespace PirnterUtility
             {
                 // The combo index is zero-based, but the stored speed starts at 1, so index 0 is
                 // written as 1.
-                chageToGNData(4, SpeedCom.SelectedIndex + 1);
+                changeToGNData(4, SpeedCom.SelectedIndex + 1);
             }
             if (Config.isDensityChanged)
             {
-                chageToGNData(5, DensityCom.SelectedIndex);
+                changeToGNData(5, DensityCom.SelectedIndex);
             }
             if (Config.isThermalChanged)
             {
-                chageToGNData(6, ThermalModeCom.SelectedIndex);
+                changeToGNData(6, ThermalModeCom.SelectedIndex);
             }
 
             if (Config.isDirectionChanged)
             {
-                chageToGNData(7, DirectionCom.SelectedIndex);
+                changeToGNData(7, DirectionCom.SelectedIndex);
             }
             if (Config.isMirrorChanged)
             {
-                chageToGNData(8, MirrorCom.SelectedIndex);
+                changeToGNData(8, MirrorCom.SelectedIndex);
             }
             if (Config.isReferenceXChanged)
             {
                 // double.Parse throws on empty or non-numeric text. Nothing here catches it, so
                 // the packet is not built.
                 tmpValue = double.Parse(ReferenceXTxt.Text);
-                chageToGNData(9, ChkDPIandChangeUnitToPixel(tmpValue));
+                changeToGNData(9, ChkDPIandChangeUnitToPixel(tmpValue));
 
             }
             if (Config.isReferenceYChanged)
             {
                 tmpValue = double.Parse(ReferenceYTxt.Text);
-                chageToGNData(10, ChkDPIandChangeUnitToPixel(tmpValue));
+                changeToGNData(10, ChkDPIandChangeUnitToPixel(tmpValue));
             }
             if (Config.isDrawReverseChanged)
             {
-                chageToGNData(11, DrawReverseCom.SelectedIndex);
+                changeToGNData(11, DrawReverseCom.SelectedIndex);
             }
             if (Config.isTypeComChanged)
             {
@@ -111,7 +111,7 @@ namespace PirnterUtility
                 {
                     // This is the only general field wrapped in try/catch. A failure here is
                     // logged to the console, and building continues with the old value.
-                    chageToGNData(12, TypeCom.SelectedIndex);
+                    changeToGNData(12, TypeCom.SelectedIndex);
                 }
                 catch(Exception e)
                 {
@@ -120,83 +120,83 @@ namespace PirnterUtility
             }
             if (Config.isLabelTypeChanged)
             {
-                chageToGNData(13, LabelTypeCom.SelectedIndex);
+                changeToGNData(13, LabelTypeCom.SelectedIndex);
             }
             if (Config.isLabelWidthChanged)
             {
                 tmpValue = double.Parse(LabelWidthTxt.Text);
-                chageToGNData(14, ChkDPIandChangeUnitToPixel(tmpValue));
+                changeToGNData(14, ChkDPIandChangeUnitToPixel(tmpValue));
 
             }
             if (Config.isLabelHeightChanged)
             {
                 tmpValue = double.Parse(LabelHeightTxt.Text);
-                chageToGNData(15, ChkDPIandChangeUnitToPixel(tmpValue));
+                changeToGNData(15, ChkDPIandChangeUnitToPixel(tmpValue));
 
             }
             if (Config.isGapDistanceChanged)
             {
                 tmpValue = double.Parse(GapDistanceTxt.Text);
-                chageToGNData(16, ChkDPIandChangeUnitToPixel(tmpValue));
+                changeToGNData(16, ChkDPIandChangeUnitToPixel(tmpValue));
             }
             if (Config.isGapOffsetChanged)
             {
                 tmpValue = double.Parse(GapOffsetTxt.Text);
-                chageToGNData(17, ChkDPIandChangeUnitToPixel(tmpValue));
+                changeToGNData(17, ChkDPIandChangeUnitToPixel(tmpValue));
 
             }
             if (Config.isBlineThicknessChanged)
             {
                 tmpValue = double.Parse(BLineThicknessTxt.Text);
-                chageToGNData(18, ChkDPIandChangeUnitToPixel(tmpValue));
+                changeToGNData(18, ChkDPIandChangeUnitToPixel(tmpValue));
 
             }
             if (Config.isBlineFeedLenChanged)
             {
                 tmpValue = double.Parse(BLineFeedLenTxt.Text);
-                chageToGNData(19, ChkDPIandChangeUnitToPixel(tmpValue));
+                changeToGNData(19, ChkDPIandChangeUnitToPixel(tmpValue));
 
             }
             if (Config.isContinueOffsetChanged)
             {
                 tmpValue = double.Parse(ContinueOffsetTxt.Text);
-                chageToGNData(20, ChkDPIandChangeUnitToPixel(tmpValue));
+                changeToGNData(20, ChkDPIandChangeUnitToPixel(tmpValue));
 
             }
-            if (Config.isCutNmberChanged)
+            if (Config.isCutNumberChanged)
             {
                 // The cut count is stored as entered, with no unit conversion, unlike the length
                 // fields above.
                 CutNumber = int.Parse(CutNumberTxt.Text);
-                chageToGNData(21, CutNumber);
+                changeToGNData(21, CutNumber);
             }
             if (Config.isCutActionChanged)
             {
-                chageToGNData(22, CutActionCom.SelectedIndex);
+                changeToGNData(22, CutActionCom.SelectedIndex);
             }
             if (Config.isCutModeChanged)
             {
-                chageToGNData(23, CutModeCom.SelectedIndex);
+                changeToGNData(23, CutModeCom.SelectedIndex);
             }
-            if (Config.isAfterPirntChanged)
+            if (Config.isAfterPrintChanged)
             {
                 // Field slot 24 is never written here, so it keeps whatever was read back or zero.
-                chageToGNData(25, PostPrintActionCom.SelectedIndex);
+                changeToGNData(25, PostPrintActionCom.SelectedIndex);
             }
 
             if (Config.isOnDemandChanged)
             {
-                chageToGNData(26, OnDemandCom.SelectedIndex);
+                changeToGNData(26, OnDemandCom.SelectedIndex);
             }
             if (Config.isCoverCloseAutoFeedComChanged)
             {
-                chageToGNData(56, CoverCloseAutoFeedCom.SelectedIndex);
+                changeToGNData(56, CoverCloseAutoFeedCom.SelectedIndex);
             }
             if (Config.isReverseSensorChanged)
             {
                 // The byte offset is 81*4 = 324, the last slot of the 328-byte default buffer,
                 // where SetGNColumnData reads the reverse sensor back.
-                chageToGNData(81, ReverseSensorCom.SelectedIndex);
+                changeToGNData(81, ReverseSensorCom.SelectedIndex);
             }
             // The flags are cleared before the packet is sent, so a failed send does not re-mark
             // these fields as changed.
@@ -230,7 +230,7 @@ namespace PirnterUtility
         /// little-endian on x86. For example, index 4 with value 3 sets bytes 16..19 to 03 00 00
         /// 00.
         /// </summary>
-        public void chageToGNData(int index, int intVALUE)
+        public void changeToGNData(int index, int intVALUE)
         {
 
             byte[] temp = new byte[4];
@@ -255,7 +255,7 @@ namespace PirnterUtility
                 SYS.slCodePage = getCodePage();
             else
                 SYS.slCodePage = 0;
-            SYS.slStorageDeviceSel = StorageDeveCom.SelectedIndex;
+            SYS.slStorageDeviceSel = StorageDevCom.SelectedIndex;
             SYS.slEnParserAuto = AutoEmulateCom.SelectedIndex;
             SYS.slEmulationType = getEmulationType();
             SYS.slKBD_Country = getKBDCountry();
@@ -322,35 +322,35 @@ namespace PirnterUtility
             {
                 if (Config.isAutoRefLevelChanged)
                 {
-                    chageToSensorData(0, AutoRefLevelCom.SelectedIndex);
+                    changeToSensorData(0, AutoRefLevelCom.SelectedIndex);
 
                 }
                 if (Config.isAutoSeeLevelChanged)
                 {
-                    chageToSensorData(1, AutoSeeLevelCom.SelectedIndex);
+                    changeToSensorData(1, AutoSeeLevelCom.SelectedIndex);
 
                 }
                 if (Config.isManRefEmitLevelChanged)
                 {
                     // The emit-level combos are offset by one in the same way as speed, so index 0
                     // is stored as 1. The read levels below are stored unshifted.
-                    chageToSensorData(2, ManRefEmitLevelCom.SelectedIndex+1);
+                    changeToSensorData(2, ManRefEmitLevelCom.SelectedIndex+1);
 
                 }
                 if (Config.isManSeeEmitLevelChanged)
                 {
-                    chageToSensorData(3, ManSeeEmitLevelCom.SelectedIndex+1);
+                    changeToSensorData(3, ManSeeEmitLevelCom.SelectedIndex+1);
 
                 }
                 if (Config.isManRefReadLevelChanged)
                 {
-                    chageToSensorData(4, ManRefReadLevelCom.SelectedIndex);
+                    changeToSensorData(4, ManRefReadLevelCom.SelectedIndex);
                     Console.WriteLine("m_r_read:" + ManRefReadLevelCom.SelectedIndex);
                 }
                 if (Config.isManSeeReadLevelChanged)
                 {
 
-                    chageToSensorData(5, ManSeeReadLevelCom.SelectedIndex);
+                    changeToSensorData(5, ManSeeReadLevelCom.SelectedIndex);
                     Console.WriteLine("m_s_read:" + ManSeeReadLevelCom.SelectedIndex);
                 }
             }
@@ -386,10 +386,10 @@ namespace PirnterUtility
             return myByte.ToArray();
         }
         /// <summary>
-        /// This is the sensor-buffer twin of chageToGNData, using the same four-byte little-endian
+        /// This is the sensor-buffer twin of changeToGNData, using the same four-byte little-endian
         /// slot layout.
         /// </summary>
-        public void chageToSensorData(int index, int intVALUE)
+        public void changeToSensorData(int index, int intVALUE)
         {
 
             byte[] temp = new byte[4];
@@ -418,11 +418,11 @@ namespace PirnterUtility
                 CIFS.umEthernet_PortNum = ushort.Parse(NetPortNoTxt.Text);
                 CIFS.assNETName = NetPrinterNameTxt.Text;
                 // Any IP-mode index other than 0 or 1 leaves the previous DHCP value unchanged.
-                if (NetIPModeCome.SelectedIndex == 0)
+                if (NetIPModeCom.SelectedIndex == 0)
                 {
                     CIFS.umEthernet_EnDHCP = 0;
                 }
-                else if (NetIPModeCome.SelectedIndex == 1)
+                else if (NetIPModeCom.SelectedIndex == 1)
                 {
                     CIFS.umEthernet_EnDHCP = 1;
                 }
@@ -463,16 +463,16 @@ namespace PirnterUtility
                 CIFS.ausWifi_Gateway = ConvertTool.StringToHexToByteArray(GatewayTxt.Text + ".0.0.0.0");
                 CIFS.ausWifi_NetMask = ConvertTool.StringToHexToByteArray(MaskTxt.Text + ".0.0.0.0");
                 CIFS.umWifi_PortNum = ushort.Parse(PortNoTxt.Text);
-                CIFS.umWifi_EnDHCP = (ushort)IPModeCome.SelectedIndex;
-                CIFS.usWifi_Mode = System.Convert.ToByte(WifiModeCome.SelectedIndex);
+                CIFS.umWifi_EnDHCP = (ushort)IPModeCom.SelectedIndex;
+                CIFS.usWifi_Mode = System.Convert.ToByte(WifiModeCom.SelectedIndex);
                 // The combo indexes map to device codes: encryption 0 becomes 3 and 1 becomes 4,
                 // while authentication 0 becomes 2 and 1 becomes 3. Unmatched indexes keep the
                 // prior byte.
-                if (EncrypCom.SelectedIndex == 0)
+                if (EncryptCom.SelectedIndex == 0)
                 {
                     CIFS.usWifi_EncryptAlgorithm = System.Convert.ToByte(3);
                 }
-                else if (EncrypCom.SelectedIndex == 1)
+                else if (EncryptCom.SelectedIndex == 1)
                 {
                     CIFS.usWifi_EncryptAlgorithm = System.Convert.ToByte(4);
                 }
@@ -682,11 +682,11 @@ namespace PirnterUtility
                             {
                                 if (dataType.Equals("ReceiveString"))
                                 {
-                                    setEquiryBTMacWindow(RS232Connect.mReceiveData);
+                                    setEnquiryBTMacWindow(RS232Connect.mReceiveData);
                                 }
                                 else if (dataType.Equals("ReceiveStrAuto"))
                                 {
-                                    queryBASResutl(System.Text.Encoding.Default.GetString(RS232Connect.mReceiveData));
+                                    queryBASResult(System.Text.Encoding.Default.GetString(RS232Connect.mReceiveData));
 
                                 }
                                 else if (dataType.Equals("ReceiveStrMS"))
@@ -800,7 +800,7 @@ namespace PirnterUtility
                                         }
                                         else if (deviceSetAndRead == "ethernet")
                                         {
-                                            SetEhternetColumnData(RS232Connect.mReceiveData);
+                                            SetEthernetColumnData(RS232Connect.mReceiveData);
                                             return;
                                         }
                                         else if (deviceSetAndRead == "wifi")
@@ -822,7 +822,7 @@ namespace PirnterUtility
                                     }
                                     if (dataType == "IP")
                                     {
-                                        setEquiryIPWindow(RS232Connect.mReceiveData);
+                                        setEnquiryIPWindow(RS232Connect.mReceiveData);
                                         return;
                                     }
                                 }

@@ -234,7 +234,7 @@ namespace PirnterUtility
             CharBitCom.SelectedIndex = SYS.slCharBits;
             setCodePage(SYS.slCodePage);
             AutoRunFileTxt.Text = SYS.assAutoRunFile;
-            StorageDeveCom.SelectedIndex = SYS.slStorageDeviceSel;
+            StorageDevCom.SelectedIndex = SYS.slStorageDeviceSel;
             AutoEmulateCom.SelectedIndex = SYS.slEnParserAuto;
             setEmulationType(SYS.slEmulationType);
             setKBDCountry(SYS.slKBD_Country);
@@ -305,7 +305,7 @@ namespace PirnterUtility
         }
 
 
-        private void SetEhternetColumnData(byte[] data)
+        private void SetEthernetColumnData(byte[] data)
         {
             byte[] realData = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
@@ -330,18 +330,18 @@ namespace PirnterUtility
             // place.
             if (dhcpValue == 0)
             {
-                NetIPModeCome.SelectedIndex = 0;
+                NetIPModeCom.SelectedIndex = 0;
             }
             else if (dhcpValue == 1)
             {
-                NetIPModeCome.SelectedIndex = 1;
+                NetIPModeCom.SelectedIndex = 1;
             }
             WriteNetBtn.IsEnabled = true;
             isEthernetLoaded = true;  
             MessageBoxUIUpdate(FindResource("LoadOK") as string);
         }
 
-        private void setEquiryIPWindow(byte[] data)
+        private void setEnquiryIPWindow(byte[] data)
         {
             // The dialog is built and filled before windowInitial shows it, so its text boxes
             // already hold the parsed address.
@@ -356,7 +356,7 @@ namespace PirnterUtility
                 realData = data;
             }
             IPINFO.IP_INFO data_Info = (IPINFO.IP_INFO)ConvertTool.BytesToStruct(realData, typeof(IPINFO.IP_INFO));
-            enqueryIP.IPTxT.Text = ConvertTool.getCombineValue(data_Info.ausAddr_IP, "IP");
+            enqueryIP.IPTxt.Text = ConvertTool.getCombineValue(data_Info.ausAddr_IP, "IP");
             enqueryIP.MaskTxt.Text = ConvertTool.getCombineValue(data_Info.ausAddr_NetMask, "MASK");
             enqueryIP.GatewayTxt.Text = ConvertTool.getCombineValue(data_Info.ausAddr_Gateway, "GATEWAY");
             windowInitial(enqueryIP);
@@ -462,9 +462,9 @@ namespace PirnterUtility
 
             PrinterNameTxt.Text = CIFS.assNETName;
             //设置IP 模式
-            IPModeCome.SelectedIndex = (int)CIFS.umWifi_EnDHCP;
+            IPModeCom.SelectedIndex = (int)CIFS.umWifi_EnDHCP;
             //设置网络模式
-            WifiModeCome.SelectedIndex = Convert.ToInt32(CIFS.usWifi_Mode);
+            WifiModeCom.SelectedIndex = Convert.ToInt32(CIFS.usWifi_Mode);
             //设置加密方式
             int encrypt = Convert.ToInt32(CIFS.usWifi_EncryptAlgorithm);
             int auth = Convert.ToInt32(CIFS.usWifi_AuthMode);
@@ -472,11 +472,11 @@ namespace PirnterUtility
             // unchanged.
             if (encrypt == 3)
             {
-                EncrypCom.SelectedIndex = 0;
+                EncryptCom.SelectedIndex = 0;
             }
             else if (encrypt == 4)
             {
-                EncrypCom.SelectedIndex = 1 ;
+                EncryptCom.SelectedIndex = 1 ;
             }
             //设置授权方式
             if (auth == 2)
@@ -516,7 +516,7 @@ namespace PirnterUtility
             MessageBoxUIUpdate(FindResource("LoadOK") as string);
         }
 
-        private void setEquiryBTMacWindow(byte[] data)
+        private void setEnquiryBTMacWindow(byte[] data)
         {
             EnqueryBTMAC enqueryBTMAC = new EnqueryBTMAC();
             byte[] realData = null;
@@ -537,7 +537,7 @@ namespace PirnterUtility
             // "00:11:22:AA:BB:CC". Characters after the 12th stay unchanged, and fewer than 12
             // means no match and no colons.
             string result = Regex.Replace(macStr, re, replacement);
-            enqueryBTMAC.BtMaceTxt.Text = result;
+            enqueryBTMAC.BtMacTxt.Text = result;
             windowInitial(enqueryBTMAC);
         }
 
@@ -567,7 +567,7 @@ namespace PirnterUtility
                 System.Windows.MessageBox.Show(FindResource("BTCompareFail") as string);
             }
         }
-        private void queryBASResutl(string result)
+        private void queryBASResult(string result)
         {
 
             BasDialg bas = new BasDialg();
@@ -606,11 +606,11 @@ namespace PirnterUtility
             CommonDialog dialog = new CommonDialog();
             if (isEnable)
             {
-                dialog.DiaglogLabel.Content = FindResource("EnabelMStorageOK") as string;
+                dialog.DialogLabel.Content = FindResource("EnabelMStorageOK") as string;
             }
             else
             {
-                dialog.DiaglogLabel.Content = FindResource("EnabelMStorageFail") as string;
+                dialog.DialogLabel.Content = FindResource("EnabelMStorageFail") as string;
             }
             windowInitial(dialog);
         }
@@ -620,11 +620,11 @@ namespace PirnterUtility
             CommonDialog dialog = new CommonDialog();
             if (isSuccess)
             {
-                dialog.DiaglogLabel.Content = FindResource("FormatOK") as string;
+                dialog.DialogLabel.Content = FindResource("FormatOK") as string;
             }
             else
             {
-                dialog.DiaglogLabel.Content = FindResource("FormatFail") as string;
+                dialog.DialogLabel.Content = FindResource("FormatFail") as string;
             }
             windowInitial(dialog);
         }

@@ -542,7 +542,7 @@ namespace PirnterUtility
                 tmp += System.Convert.ToChar(buffer[i]).ToString();
             if (tmp.Contains("B:"))
                 tmp = tmp.Remove(0, 2);
-            this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), BootstrapeVersionTxt, tmp);
+            this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), BootstrapVersionTxt, tmp);
             tmp = null;
 
             tmpValue = 0;
@@ -565,7 +565,7 @@ namespace PirnterUtility
                 tmp += System.Convert.ToChar(buffer[k]).ToString();
             if (tmp.Contains(","))
                 tmp = tmp.Replace(",", "");
-            this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), KernelVesionTxt, tmp);
+            this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), KernelVersionTxt, tmp);
             tmp = null;
             //SN
             for (int i = 48 + addFBLen; i < 76 + addFBLen; i++)
@@ -594,7 +594,7 @@ namespace PirnterUtility
             tmpValue = 0;
             for (int i = 120 + addFBLen, j = 0; i < 124 + addFBLen; i++, j++)
                 tmpValue |= buffer[i] << j * 8;
-            this.Dispatcher.Invoke(DispatcherPriority.Background, new getPrinterSatusDelegate(getPrinterSatus), tmpValue);
+            this.Dispatcher.Invoke(DispatcherPriority.Background, new showPrinterStatusDelegate(showPrinterStatus), tmpValue);
             tmpValue = 0;
             for (int i = 124 + addFBLen, j = 0; i < 128 + addFBLen; i++, j++)
                 tmpValue |= buffer[i] << j * 8;

@@ -173,12 +173,12 @@ namespace PirnterUtility
                                 {
                                     if (dataType.Equals("ReceiveString"))
                                     {
-                                        setEquiryBTMacWindow(USBConnect.mReceiveData);
+                                        setEnquiryBTMacWindow(USBConnect.mReceiveData);
 
                                     }
                                     else if(dataType.Equals("ReceiveStrAuto"))
                                     {
-                                        queryBASResutl(Encoding.Default.GetString(USBConnect.mReceiveData));
+                                        queryBASResult(Encoding.Default.GetString(USBConnect.mReceiveData));
                                     }
                                     else if (dataType.Equals("ReceiveStrMS"))
                                     {
@@ -290,7 +290,7 @@ namespace PirnterUtility
                                         }
                                         else if (deviceSetAndRead == "ethernet")
                                         {
-                                            SetEhternetColumnData(USBConnect.mReceiveData);
+                                            SetEthernetColumnData(USBConnect.mReceiveData);
                                         }
                                         else if (deviceSetAndRead == "wifi")
                                         {
@@ -308,7 +308,7 @@ namespace PirnterUtility
                                     }
                                     else if (dataType == "IP")
                                     {
-                                        setEquiryIPWindow(USBConnect.mReceiveData);
+                                        setEnquiryIPWindow(USBConnect.mReceiveData);
                                         
                                     }
                                     break;
@@ -458,11 +458,11 @@ namespace PirnterUtility
                             {
                                 if (dataType.Equals("ReceiveString"))
                                 {
-                                    setEquiryBTMacWindow(SocketConnect.mReceiveData);
+                                    setEnquiryBTMacWindow(SocketConnect.mReceiveData);
                                 }
                                 else if (dataType.Equals("ReceiveStrAuto"))
                                 {
-                                    queryBASResutl(Encoding.Default.GetString(SocketConnect.mReceiveData));
+                                    queryBASResult(Encoding.Default.GetString(SocketConnect.mReceiveData));
                                 }
                                 else if (dataType.Equals("ReceiveStrMS"))
                                 {
@@ -548,7 +548,7 @@ namespace PirnterUtility
                                         }
                                         else if (deviceSetAndRead == "ethernet")
                                         {
-                                            SetEhternetColumnData(SocketConnect.mReceiveData);
+                                            SetEthernetColumnData(SocketConnect.mReceiveData);
                                         }
                                         else if (deviceSetAndRead == "wifi")
                                         {
@@ -565,7 +565,7 @@ namespace PirnterUtility
                                     }
                                 else if (dataType == "IP")
                                 {
-                                    setEquiryIPWindow(SocketConnect.mReceiveData);
+                                    setEnquiryIPWindow(SocketConnect.mReceiveData);
                                 }
                                 break;
                             }
@@ -695,7 +695,7 @@ namespace PirnterUtility
         /// The checks run in a fixed priority order and only the first matching bit is shown. For
         /// example, a head-open plus label-out status displays only the head-open text.
         /// </summary>
-        public void getPrinterSatus(int error)
+        public void showPrinterStatus(int error)
         {
             if ((error & Config.EVENT_HEADOPEN) != 0x00)
             {
@@ -778,7 +778,7 @@ namespace PirnterUtility
         /// </summary>
         public void getOptionDevice(int deviceCode)
         {
-            bool isBluetoothEanle = false;
+            bool isBluetoothEnable = false;
             bool isWifiEnabled = false;
             bool isEthernetEnabled = false;
 
@@ -786,13 +786,13 @@ namespace PirnterUtility
             {
                 BlueDeviceImg.Source = new BitmapImage(new Uri("Images/green_circle.png", UriKind.Relative));
                 BluetoothStatusLabel.Content = this.FindResource("EVENT_NONE") as String;
-                isBluetoothEanle = true;
+                isBluetoothEnable = true;
             }
             else
             {
                 BlueDeviceImg.Source = new BitmapImage(new Uri("Images/grey_circle.png", UriKind.Relative));
                 BluetoothStatusLabel.Content = this.FindResource("NotReady") as String;
-                isBluetoothEanle = false;
+                isBluetoothEnable = false;
             }
 
             if ((deviceCode & Config.SET_OPTION_DEVICE_WIFI) != 0x00)
@@ -822,7 +822,7 @@ namespace PirnterUtility
             }
 
 
-            isOptionDeviceBtnEnabled(isBluetoothEanle, isWifiEnabled, isEthernetEnabled);
+            isOptionDeviceBtnEnabled(isBluetoothEnable, isWifiEnabled, isEthernetEnabled);
         }
 
         private void isOptionDeviceBtnEnabled(bool isBlueEnabled,bool isWifiEnabled,bool isEthernetEnabled)

@@ -143,16 +143,16 @@ namespace PirnterUtility {
             SpeedCom.ItemsSource = printSpeedList;
 
             // These are the standard baud rates, including the 9600 default set in RS232Initial.
-            List<int> bautRate = new List<int>();
-            bautRate.Add(1200);
-            bautRate.Add(2400);
-            bautRate.Add(4800);
-            bautRate.Add(9600);
-            bautRate.Add(19200);
-            bautRate.Add(38400);
-            bautRate.Add(57600);
-            bautRate.Add(115200);
-            BaudRateCom.ItemsSource = bautRate;
+            List<int> baudRate = new List<int>();
+            baudRate.Add(1200);
+            baudRate.Add(2400);
+            baudRate.Add(4800);
+            baudRate.Add(9600);
+            baudRate.Add(19200);
+            baudRate.Add(38400);
+            baudRate.Add(57600);
+            baudRate.Add(115200);
+            BaudRateCom.ItemsSource = baudRate;
 
             UnitCom.ItemsSource = PirnterUtility.Tool.ListItems.getUnitList();
 
@@ -190,16 +190,16 @@ namespace PirnterUtility {
             ManRefReadLevelCom.ItemsSource = PirnterUtility.Tool.ListItems.getReadLevelList();
 
             AutoEmulateCom.ItemsSource = PirnterUtility.Tool.ListItems.getOffOnList();
-            StorageDeveCom.ItemsSource = PirnterUtility.Tool.ListItems.getStorageList();
+            StorageDevCom.ItemsSource = PirnterUtility.Tool.ListItems.getStorageList();
             DiskCom.ItemsSource = PirnterUtility.Tool.ListItems.getStorageList();
             LcdLanCom.ItemsSource = PirnterUtility.Tool.ListItems.getLcdLanguageList();
 
             // The Wi-Fi and Ethernet IP mode lists both put Static IP first.
-            WifiModeCome.ItemsSource = PirnterUtility.Tool.ListItems.getWifiModeList();
+            WifiModeCom.ItemsSource = PirnterUtility.Tool.ListItems.getWifiModeList();
             AuthCom.ItemsSource = PirnterUtility.Tool.ListItems.getAuthList();
-            EncrypCom.ItemsSource = PirnterUtility.Tool.ListItems.getEncryptList();
-            IPModeCome.ItemsSource = PirnterUtility.Tool.ListItems.getNetIPModeList();
-            NetIPModeCome.ItemsSource = PirnterUtility.Tool.ListItems.getNetIPModeList();
+            EncryptCom.ItemsSource = PirnterUtility.Tool.ListItems.getEncryptList();
+            IPModeCom.ItemsSource = PirnterUtility.Tool.ListItems.getNetIPModeList();
+            NetIPModeCom.ItemsSource = PirnterUtility.Tool.ListItems.getNetIPModeList();
 
             ParityCom.ItemsSource = PirnterUtility.Tool.ListItems.getParityList();
             FlowControlCom.ItemsSource = PirnterUtility.Tool.ListItems.getFlowControlList();
@@ -238,7 +238,7 @@ namespace PirnterUtility {
                                 double.Parse(ReferenceYTxt.Text), unitType);
                         }
                         unitType = "dot";
-                        setLableUnitType(unitType);
+                        setLabelUnitType(unitType);
                         break;
                     case 1:
                         // This branch is skipped on the first selection, when there is no previous
@@ -265,7 +265,7 @@ namespace PirnterUtility {
                                 double.Parse(ReferenceYTxt.Text), unitType);
                         }
                         unitType = "mm";
-                        setLableUnitType(unitType);
+                        setLabelUnitType(unitType);
                         break;
                     case 2:
                         // Unlike cases 0 and 1, this branch converts without checking unitType for
@@ -290,7 +290,7 @@ namespace PirnterUtility {
                         ReferenceYTxt.Text = UnitChange.OtherstoCm(
                             double.Parse(ReferenceYTxt.Text), unitType);
                         unitType = "cm";
-                        setLableUnitType(unitType);
+                        setLabelUnitType(unitType);
                         break;
                     case 3:
                         // Unlike cases 0 and 1, this branch converts without checking unitType for
@@ -315,7 +315,7 @@ namespace PirnterUtility {
                         ReferenceYTxt.Text = UnitChange.OtherstoInch(
                             double.Parse(ReferenceYTxt.Text), unitType);
                         unitType = "inch";
-                        setLableUnitType(unitType);
+                        setLabelUnitType(unitType);
                         break;
                 }
             }            

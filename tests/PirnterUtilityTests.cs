@@ -26,8 +26,8 @@ namespace PrinterTools.Tests
             bytes.CopyTo(buffer, offset);
         }
 
-        // As SetEhternetColumnData, SetRS232ColumnData, SetWifiColumnData, SetBluetoothColumnData,
-        // setSysColumn and setEquiryIPWindow read them.
+        // As SetEthernetColumnData, SetRS232ColumnData, SetWifiColumnData, SetBluetoothColumnData,
+        // setSysColumn and setEnquiryIPWindow read them.
         static T Parse<T>(byte[] reply)
         {
             byte[] realData = Encoding.Default.GetString(reply).Contains("FB:") ? ConvertTool.removeRedundantByte(reply) : reply;
@@ -88,7 +88,7 @@ namespace PrinterTools.Tests
                 string inch = UnitChange.OtherstoInch(double.Parse(cm), "cm");
                 string dot = UnitChange.OtherstoPixel(double.Parse(inch), "inch");
                 Assert.Equal(new[] { "101.6", "10.16", "4.000", "812" }, new[] { mm, cm, inch, dot });
-                // checkIfExeedLimit compares the box in dots with the width limit of the DPI.
+                // checkIfExceedLimit compares the box in dots with the width limit of the DPI.
                 Assert.Equal(864, double.Parse(UnitChange.OtherstoPixel(108.1, "mm")));
                 // ChkDPIandChangeUnitToPixel / ChkDPIandChangePixelToUnit.
                 Assert.Equal(80, UnitChange.MillimtoPixel(10));
@@ -116,8 +116,8 @@ namespace PrinterTools.Tests
             // ConnectType_SelectionChanged on USB: the linked printers are added, then shown.
             var deviceList = new List<Device>
             {
-                new Device { DeviceType = "usb", USBisLinked = true, USBPortDescritption = "Label printer", USBPortName = "USB001" },
-                new Device { DeviceType = "usb", USBisLinked = true, USBPortDescritption = "Label printer", USBPortName = "USB002" }
+                new Device { DeviceType = "usb", USBisLinked = true, USBPortDescription = "Label printer", USBPortName = "USB001" },
+                new Device { DeviceType = "usb", USBisLinked = true, USBPortDescription = "Label printer", USBPortName = "USB002" }
             };
             deviceList.ForEach(viewmodel.addDevice);
             viewmodel.addDevice(new Device { DeviceType = "rs232", RS232PortName = "COM3" });
@@ -126,7 +126,7 @@ namespace PrinterTools.Tests
 
             // UsbNotificationHandler: the old ports go, the ports still plugged in come back.
             viewmodel.removePort(deviceList);
-            viewmodel.addDevice(new Device { DeviceType = "usb", USBisLinked = true, USBPortDescritption = "Label printer", USBPortName = "USB002" });
+            viewmodel.addDevice(new Device { DeviceType = "usb", USBisLinked = true, USBPortDescription = "Label printer", USBPortName = "USB002" });
             viewmodel.getDeviceObserve("usb");
             Assert.Equal("Label printer [USB002]", Assert.Single(viewmodel.Device).ToString());
 

@@ -22,7 +22,7 @@ namespace PirnterUtility.Models
         public string DeviceType { get; set; }
 
         public string USBSN { get; set; }
-        public string USBPortDescritption { get; set; }
+        public string USBPortDescription { get; set; }
         public string USBDeviceInstance { get; set; }
         public string USBVIDPID { get; set; }
         public bool USBisLinked { get; set; }
@@ -47,7 +47,7 @@ namespace PirnterUtility.Models
                 switch (DeviceType)
                 {
                     case "usb":
-                        return USBPortDescritption + " [" + USBPortName + "]";
+                        return USBPortDescription + " [" + USBPortName + "]";
                     case "rs232":
                         return RS232PortName;
                     case "wifi":

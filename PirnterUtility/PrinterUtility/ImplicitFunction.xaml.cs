@@ -49,9 +49,9 @@ namespace PrinterUtility
                 list.Add(usbIdList.Values.ElementAt<string>(i));
             }
 
-            PrinterModleCombo.ItemsSource = list;
+            PrinterModelCombo.ItemsSource = list;
 
-            PrinterModleCombo.SelectedIndex = 0;
+            PrinterModelCombo.SelectedIndex = 0;
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace PrinterUtility
             Dictionary<int, string> usbIdList = new Dictionary<int, string>();
             usbIdList = ListItems.getUSBIDList();
 
-            return usbIdList.Keys.ElementAt<int>(PrinterModleCombo.SelectedIndex);
+            return usbIdList.Keys.ElementAt<int>(PrinterModelCombo.SelectedIndex);
         }
 
         private void SaveADCBtn_Click(object sender, RoutedEventArgs e)

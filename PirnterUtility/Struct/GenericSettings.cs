@@ -4,7 +4,7 @@ namespace PirnterUtility.Struct.GenericSettings
 {
     /// <summary>
     /// The general settings block of "&amp;GET,GN" / "&amp;SET,GN": 82 four-byte slots (328 bytes),
-    /// the slot numbers chageToGNData and SetGNColumnData use. Lengths are in printer dots.
+    /// the slot numbers changeToGNData and SetGNColumnData use. Lengths are in printer dots.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1, Size = 328)]
     public struct GN_SETTING

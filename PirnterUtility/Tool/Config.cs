@@ -37,9 +37,9 @@ namespace PirnterUtility.Tool
         public static bool isReferenceXChanged = false;
         public static bool isReferenceYChanged = false;
         public static bool isDrawReverseChanged = false;
-        public static bool isAfterPirntChanged = false;
+        public static bool isAfterPrintChanged = false;
         public static bool isOnDemandChanged = false;
-        public static bool isCutNmberChanged = false;
+        public static bool isCutNumberChanged = false;
         public static bool isCutActionChanged = false;
         public static bool isCutModeChanged = false;
         public static bool isBackAfterCutChanged = false;
@@ -61,14 +61,14 @@ namespace PirnterUtility.Tool
 
         public static bool isWifiModeChanged = false;
         public static bool isIPModeChanged = false;
-        public static bool isIPAdressChanged = false;
+        public static bool isIPAddressChanged = false;
         public static bool isPortNoChanged = false;
         public static bool isGatewayChanged = false;
         public static bool isMaskChanged = false;
         public static bool isAPSSIDChanged = false;
         public static bool isPwdChanged = false;
         public static bool isAuthChanged = false;
-        public static bool isEncrypChanged = false;
+        public static bool isEncryptChanged = false;
 
         public static bool isBaudRateComChanged = false;
         public static bool isParityComChanged = false;
