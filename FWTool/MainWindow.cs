@@ -52,11 +52,11 @@ namespace FWTool
         string filepath;
         public static string USBpath;
         string filename;
-        string recieved_data;
+        string received_data;
         string keyword;
         string SignedName_GDAC="GDAC";
         string SignedName_GDAW="GDAW";
-        bool isVerosionCheck, isFileCheck;
+        bool isVersionCheck, isFileCheck;
         byte[] binData;
         int progressMax;
         string OSVersion;
@@ -94,7 +94,7 @@ namespace FWTool
 
             if (OSVersion == "5.1")
             {
-                USBpath = usbPage.getUSBPAHT();
+                USBpath = usbPage.getUSBPath();
             }
             else
             {
@@ -112,7 +112,7 @@ namespace FWTool
 
             filePathList = getFilePath();
 
-            registExtenstion(filePathList[0]);
+            registerExtension(filePathList[0]);
         }
 
         private  void MainWindow_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
@@ -156,7 +156,7 @@ namespace FWTool
             }
             else
             {
-                USBpath = usbPage.getUSBPAHT();
+                USBpath = usbPage.getUSBPath();
             }
 
 
@@ -184,7 +184,7 @@ namespace FWTool
                 this.Close();
             }
         }
-        public void registExtenstion(string path)
+        public void registerExtension(string path)
         {
             RegistryKey classesGpl = Registry.ClassesRoot.OpenSubKey(".gpl");
             RegistryKey classesDfw = Registry.ClassesRoot.OpenSubKey(".dfw");
@@ -232,7 +232,7 @@ namespace FWTool
 
             return paths;
         }
-        private void RadioButon_Selected(object sender, RoutedEventArgs e)
+        private void RadioButton_Checked(object sender, RoutedEventArgs e)
         {
             if (usb.IsChecked == true)
             {
@@ -256,7 +256,7 @@ namespace FWTool
         private void clearFileProperty()
         {
             FilePath.Text = "";
-            Version.Text = "";
+            ModelName.Text = "";
             VersionCode.Text = "";
         }
 
@@ -288,8 +288,8 @@ namespace FWTool
 
         private void AboutButton_Click(object sender, RoutedEventArgs e)
         {
-            about_widow expanded_widow = new about_widow();
-            windowInitial(expanded_widow);
+            about_widow aboutWindow = new about_widow();
+            windowInitial(aboutWindow);
         }
 
         private void ExitButton_Click(object sender, RoutedEventArgs e)
@@ -297,7 +297,7 @@ namespace FWTool
             this.Close();
         }
 
-        private void FileCheckBox_Checked(object sender, RoutedEventArgs e)
+        private void BootMode_Checked(object sender, RoutedEventArgs e)
         {
             if(BootMode.IsChecked == true)
             {
@@ -305,7 +305,7 @@ namespace FWTool
             }
         }
 
-        private void FileCheckBox_UnChecked(object sender, RoutedEventArgs e)
+        private void BootMode_Unchecked(object sender, RoutedEventArgs e)
         {
             if(BootMode.IsChecked != true)
             {
@@ -339,12 +339,12 @@ namespace FWTool
 
         private void UpdateButton_Click(object sender, RoutedEventArgs e)
         {
-            int KernlVerNum(string KernlVer)    //解版本字串 
+            int KernelVerNum(string kernelVer)    //解版本字串 
             {
-                var KernlVerArr=KernlVer.Split('.');   //["VER18","15","15","75fbcf49b552ab65953a7f477a29d9e7012e035b"]
+                var kernelVerArr=kernelVer.Split('.');   //["VER18","15","15","75fbcf49b552ab65953a7f477a29d9e7012e035b"]
                 char[] versionCodeArray=new char[16];       //宣告為 char而不是 String
                 int j=0;
-                foreach(char n in KernlVerArr[3])
+                foreach(char n in kernelVerArr[3])
                 {
                     if (!Char.IsNumber(n))
                         break;
@@ -368,7 +368,7 @@ namespace FWTool
             {
                 if (!filepath.Contains("uboot_G"))
                 {
-                    if (!String.IsNullOrEmpty(KernlVer_Printer) && !String.IsNullOrEmpty(KernlVer_FW) && KernlVerNum(KernlVer_Printer) < 60 && KernlVerNum(KernlVer_FW) > 60)
+                    if (!String.IsNullOrEmpty(KernelVer_Printer) && !String.IsNullOrEmpty(KernelVer_FW) && KernelVerNum(KernelVer_Printer) < 60 && KernelVerNum(KernelVer_FW) > 60)
                     {
       
                         if (!isBootMode)
@@ -392,14 +392,14 @@ namespace FWTool
                 }
                 else
                 {
-                    USBpath = usbPage.getUSBPAHT();
+                    USBpath = usbPage.getUSBPath();
                 }
 
                 if (USBpath != null && usb.IsChecked == true)
                 {
                     if (filepath != null)
                     {
-                        if (isVerosionCheck == true && isFileCheck == true)
+                        if (isVersionCheck == true && isFileCheck == true)
                         {
                             UpdateFile_btn.IsEnabled = false;
 
@@ -469,7 +469,7 @@ namespace FWTool
                         serial.Open();
                         if (filepath != null)
                         {
-                            if (isVerosionCheck == true && isFileCheck == true)
+                            if (isVersionCheck == true && isFileCheck == true)
                             {
                                 UpdateFile_btn.IsEnabled = false;
                                 RS232SendFile(binData);
@@ -480,8 +480,8 @@ namespace FWTool
                                 MessageBox.Show(this.FindResource("FileFormatErrorMsg") as String);
                                 return;
                             }
-                            serial.DataReceived -= new SerialDataReceivedEventHandler(Recieve);
-                            serial.DataReceived += new SerialDataReceivedEventHandler(Recieve);
+                            serial.DataReceived -= new SerialDataReceivedEventHandler(Receive);
+                            serial.DataReceived += new SerialDataReceivedEventHandler(Receive);
                             startTimer();
                         }
                         else
@@ -504,7 +504,7 @@ namespace FWTool
 
                 else if (EthIP != null && EthPort != 0 && ethernet.IsChecked == true)
                 {
-                    if (isVerosionCheck == true && isFileCheck == true)
+                    if (isVersionCheck == true && isFileCheck == true)
                     {
                         UpdateFile_btn.IsEnabled = false;
                         SocketConnectAndSendCmd("File", null, null);
@@ -571,7 +571,7 @@ namespace FWTool
 
         bool checkOpenFile()
         {
-            KernlVer_FW = "";
+            KernelVer_FW = "";
 
             keywordStartPosition = 0;   //reset
             try
@@ -598,7 +598,7 @@ namespace FWTool
 
                     HIData = (Header.HEADER_INFO)ConvertTool.BytesToStruct(headerInfoData, typeof(Header.HEADER_INFO));
 
-                    Version.Text = HIData.module_name;
+                    ModelName.Text = HIData.module_name;
 
                     if (HIData.version_code == "" && filename != null) 
                     {
@@ -612,7 +612,7 @@ namespace FWTool
                         HIData.version_code = new string(VerCode);
                     }
 
-                    KernlVer_FW= VersionCode.Text = HIData.version_code;
+                    KernelVer_FW= VersionCode.Text = HIData.version_code;
 
 
                     keyword = HIData.keyword;
@@ -645,20 +645,20 @@ namespace FWTool
                         checkUpgradeTunnel(binData);
 
 
-                        isVerosionCheck = checkVersion(binData, true); //check keyword
+                        isVersionCheck = checkVersion(binData, true); //check keyword
                         bootModeChange(false);        //isGPL[true] or Boot[false]
                         isGPLFile = true;
                     }
                     else
                     {
-                        isVerosionCheck = checkVersion(binData, false);
+                        isVersionCheck = checkVersion(binData, false);
                         bootModeChange(true);
                         isGPLFile = false;
                     }
 
                     versionCodeCheck(binData);
 
-                    ModuleNameF = getModleNameinFile(binData);
+                    ModuleNameF = getModelNameInFile(binData);
 
                 }
 
@@ -666,7 +666,7 @@ namespace FWTool
                 {
                     if (filename.Contains("uboot"))
                     {
-                        VersionCode.Text = Version.Text = "";
+                        VersionCode.Text = ModelName.Text = "";
                     }
                 }
 
@@ -703,11 +703,11 @@ namespace FWTool
             if (isGPLFile == true)   
             {
                 checkUpgradeTunnel(binData);
-                isVerosionCheck = checkVersion(binData, true); //check keyword
+                isVersionCheck = checkVersion(binData, true); //check keyword
             }
             else
             {
-                isVerosionCheck = checkVersion(binData, false);   //data array, isBootMode
+                isVersionCheck = checkVersion(binData, false);   //data array, isBootMode
 
             }
 
@@ -907,7 +907,7 @@ namespace FWTool
                                             versionCode += Convert.ToChar(data[l]).ToString();
                                         }
 
-                                        KernlVer_FW=VersionCode.Text = versionCode;
+                                        KernelVer_FW=VersionCode.Text = versionCode;
                                         break;
 
                                     }
@@ -1003,7 +1003,7 @@ namespace FWTool
 
             return true;
         }
-        string getModleNameinFile(byte[] data)
+        string getModelNameInFile(byte[] data)
         {
             Int32 startPosition = 0, endPosition = 0;
             string modelString = null;
@@ -1034,7 +1034,7 @@ namespace FWTool
                                     {
                                         modelString += Convert.ToChar(data[l]).ToString();
                                     }
-                                    Version.Text = modelString;
+                                    ModelName.Text = modelString;
                                     break;
                                 }
                             }
@@ -1146,21 +1146,21 @@ namespace FWTool
 
             }
         }
-        private void Recieve(object sender, SerialDataReceivedEventArgs e)
+        private void Receive(object sender, SerialDataReceivedEventArgs e)
         {
             try
             {
-                recieved_data = serial.ReadLine().Trim();
-                if ((recieved_data.Contains("OK")) || (recieved_data.Contains("NG")))
+                received_data = serial.ReadLine().Trim();
+                if ((received_data.Contains("OK")) || (received_data.Contains("NG")))
                 {
                     stopTimer();
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        if ((recieved_data.Contains("OK")))
+                        if ((received_data.Contains("OK")))
                         {
                             MessageBox.Show(this.FindResource("SendingComplete") as String);
                         }
-                        else if (recieved_data.Contains("NG"))
+                        else if (received_data.Contains("NG"))
                         {
                             MessageBox.Show(this.FindResource("SendingFailed") as String);
                         }
@@ -1220,7 +1220,7 @@ namespace FWTool
         private delegate void ReceiveTextBoxUIUpdateDelegate(TextBox txtName, string msg);
         private delegate void MessageBoxUIUpdateDelegate(string msg);
         private delegate void SerialErrorUIUpdate(bool isTrue);
-        private delegate void UpdateProgressBarDelegate(int progerss);
+        private delegate void UpdateProgressBarDelegate(int progress);
         private void ReceiveMessageUIUpdate(string msg)
         {
             UploadProgress.Value = 0;
@@ -1299,11 +1299,11 @@ namespace FWTool
 
             }
         }
-        private void beginUpdate(int progerss)
+        private void beginUpdate(int progress)
         {
             ProgressText.Text = "Data Sending...";
             timerCount = 0;
-            UploadProgress.Value += progerss;
+            UploadProgress.Value += progress;
             if (UploadProgress.Value == progressMax)
             {
                 UpdateFile_btn.IsEnabled = true;
@@ -1328,12 +1328,12 @@ namespace FWTool
         {
             MessageBox.Show(msg);
         }
-        string KernlVer_FW;
-        string KernlVer_Printer;
+        string KernelVer_FW;
+        string KernelVer_Printer;
         private void SetPrinterInfo(byte[] buffer, int addFBLen)
         {
 
-            KernlVer_Printer = "";
+            KernelVer_Printer = "";
 
             string BOST_version = null;
 
@@ -1380,7 +1380,7 @@ namespace FWTool
 
                 KENL_version = KENL_version.Replace(",", "");
             }
-            KernlVer_Printer = KENL_version;
+            KernelVer_Printer = KENL_version;
 
             string modelName = null;
             for (int i = 76 + addFBLen; i < 108 + addFBLen; i++)
@@ -1394,7 +1394,7 @@ namespace FWTool
 
             string LDFL_version = null;
 
-            if (KernlVer_Printer.Contains("*"))
+            if (KernelVer_Printer.Contains("*"))
             {
                 for (int i = 128 + addFBLen; i < 192 + addFBLen; i++)
                 {
@@ -1405,14 +1405,14 @@ namespace FWTool
                     LDFL_version = LDFL_version.Replace(",", "");
                 }
 
-                this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveTextBoxUIUpdateDelegate(ReceiveTextBoxUIUpdate), KenlVersionTxt, LDFL_version);
+                this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveTextBoxUIUpdateDelegate(ReceiveTextBoxUIUpdate), KernelVersionTxt, LDFL_version);
 
-                KernlVer_Printer = LDFL_version;
+                KernelVer_Printer = LDFL_version;
                 LDFL_version = null;
             }
             else
             {
-                this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveTextBoxUIUpdateDelegate(ReceiveTextBoxUIUpdate), KenlVersionTxt, KernlVer_Printer);
+                this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveTextBoxUIUpdateDelegate(ReceiveTextBoxUIUpdate), KernelVersionTxt, KernelVer_Printer);
 
 
 
@@ -1452,8 +1452,8 @@ namespace FWTool
    
             uint bytesRead = 0;
 
-            int recieveSum = 0;
-            string recieve_data = null;
+            int receiveSum = 0;
+            string receive_data = null;
 
             Task.Factory.StartNew(() =>
             {
@@ -1464,35 +1464,35 @@ namespace FWTool
                 if ((Kernel32.ReadFile((IntPtr)USBConnect.USBHandle, byteBuffer, 8, ref bytesRead, IntPtr.Zero)))
                 { 
                    
-                    recieve_data = Encoding.Default.GetString(byteBuffer).Trim();
-                    Console.WriteLine(recieve_data);
+                    receive_data = Encoding.Default.GetString(byteBuffer).Trim();
+                    Console.WriteLine(receive_data);
 
 
-                    recieveSum += (int)bytesRead;
+                    receiveSum += (int)bytesRead;
 
-                    if (recieve_data.Contains("OK")||recieve_data.Contains("NG"))
+                    if (receive_data.Contains("OK")||receive_data.Contains("NG"))
                     {
                        
                         isReceiveOK = true;
-                        this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), recieve_data);
+                        this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), receive_data);
                        break;
                         
                     }
-                    else if (!(recieve_data.Contains("OK")) && !(recieve_data.Contains("%")))
+                    else if (!(receive_data.Contains("OK")) && !(receive_data.Contains("%")))
                     {
                         isReceiveOK = false;
-                        recieve_data = recieve_data.Substring(3, (recieve_data.Length) - 3).Replace("\n", "").Replace("\r", "");
-                        this.Dispatcher.Invoke(DispatcherPriority.SystemIdle, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), recieve_data);
+                        receive_data = receive_data.Substring(3, (receive_data.Length) - 3).Replace("\n", "").Replace("\r", "");
+                        this.Dispatcher.Invoke(DispatcherPriority.SystemIdle, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), receive_data);
                     }
-                    else if (recieve_data.Contains("%"))
+                    else if (receive_data.Contains("%"))
                     {
                         isReceiveOK = false;
-                        recieve_data = recieve_data.Substring(3, (recieve_data.Length) - 4);
-                        recieve_data = recieve_data.Replace("\n", "").Replace("\r", "").Replace("%", ""); ;
-                        Console.WriteLine("receiveData:" + recieve_data);
+                        receive_data = receive_data.Substring(3, (receive_data.Length) - 4);
+                        receive_data = receive_data.Replace("\n", "").Replace("\r", "").Replace("%", ""); ;
+                        Console.WriteLine("receiveData:" + receive_data);
 
 
-                        this.Dispatcher.Invoke(DispatcherPriority.SystemIdle, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), recieve_data);
+                        this.Dispatcher.Invoke(DispatcherPriority.SystemIdle, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), receive_data);
 
 
                     }
@@ -1510,7 +1510,7 @@ namespace FWTool
             }
             else
             {
-                USBpath = usbPage.getUSBPAHT();
+                USBpath = usbPage.getUSBPath();
             }
 
             if (USBpath != null)

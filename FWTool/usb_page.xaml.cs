@@ -46,7 +46,7 @@ namespace FWTool
         /// Device path of the chosen printer; Windows XP (OS 5.1) reads it here, as the page has no
         /// ParentWindow there.
         /// </summary>
-        public string getUSBPAHT()
+        public string getUSBPath()
         {
             return USBpath;
         }
@@ -74,7 +74,7 @@ namespace FWTool
                             VIDPID = DeviceInstance.Split('\\')[1],
                             DeviceInstance = DeviceInstance,
                             PortNumber = USBPortNumber.ToString(),
-                            PortDescritption = (string)rkEnumSub.GetValue("Port Description"),
+                            PortDescription = (string)rkEnumSub.GetValue("Port Description"),
                             PortName = "USB" + USBPortNumber.ToString("D3")
                         };
 

@@ -5,7 +5,7 @@ namespace FWTool.Models
 
         public string SN { get; set; }
         public string PortNumber { get; set; }
-        public string PortDescritption { get; set; }
+        public string PortDescription { get; set; }
         public string PortName { get; set; }
         public bool isLinked { get; set; }
         public string DeviceInstance { get; set; }
@@ -19,7 +19,7 @@ namespace FWTool.Models
                 // Unlinked devices always get null, so bindings show nothing for them.
                 if (isLinked)
                 {
-                    return PortDescritption + " [" + PortName + "]";
+                    return PortDescription + " [" + PortName + "]";
                 }                
                 else
                     return null;
