@@ -288,7 +288,7 @@ namespace FWTool
 
         private void AboutButton_Click(object sender, RoutedEventArgs e)
         {
-            about_widow aboutWindow = new about_widow();
+            AboutWindow aboutWindow = new AboutWindow();
             windowInitial(aboutWindow);
         }
 

@@ -324,7 +324,7 @@ namespace PirnterUtility
         private void AboutButton_Click(object sender, RoutedEventArgs e)
         {
             // windowInitial is used to open every helper window from this file.
-            about_widow widowAbout = new about_widow();
+            AboutWindow widowAbout = new AboutWindow();
             windowInitial(widowAbout);
         }
 

@@ -644,7 +644,7 @@ namespace PirnterUtility
                             {
                                 startTimer();
                                 EnableOrDisableBtn(false);
-                                AlernDialog al = new AlernDialog();
+                                AlertDialog al = new AlertDialog();
                                 windowInitial(al);
                                 return;
                             }

@@ -345,7 +345,7 @@ namespace PirnterUtility
         {
             // The dialog is built and filled before windowInitial shows it, so its text boxes
             // already hold the parsed address.
-            EnqueryIP enqueryIP = new EnqueryIP();
+            EnquiryIP enquiryIP = new EnquiryIP();
             byte[] realData = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
@@ -356,10 +356,10 @@ namespace PirnterUtility
                 realData = data;
             }
             IPINFO.IP_INFO data_Info = (IPINFO.IP_INFO)ConvertTool.BytesToStruct(realData, typeof(IPINFO.IP_INFO));
-            enqueryIP.IPTxt.Text = ConvertTool.getCombineValue(data_Info.ausAddr_IP, "IP");
-            enqueryIP.MaskTxt.Text = ConvertTool.getCombineValue(data_Info.ausAddr_NetMask, "MASK");
-            enqueryIP.GatewayTxt.Text = ConvertTool.getCombineValue(data_Info.ausAddr_Gateway, "GATEWAY");
-            windowInitial(enqueryIP);
+            enquiryIP.IPTxt.Text = ConvertTool.getCombineValue(data_Info.ausAddr_IP, "IP");
+            enquiryIP.MaskTxt.Text = ConvertTool.getCombineValue(data_Info.ausAddr_NetMask, "MASK");
+            enquiryIP.GatewayTxt.Text = ConvertTool.getCombineValue(data_Info.ausAddr_Gateway, "GATEWAY");
+            windowInitial(enquiryIP);
         }
 
         private void SetRS232ColumnData(byte[] data)
@@ -518,7 +518,7 @@ namespace PirnterUtility
 
         private void setEnquiryBTMacWindow(byte[] data)
         {
-            EnqueryBTMAC enqueryBTMAC = new EnqueryBTMAC();
+            EnquiryBTMAC enquiryBTMAC = new EnquiryBTMAC();
             byte[] realData = null;
             if (Encoding.Default.GetString(data).Contains("FB:"))
             {
@@ -537,8 +537,8 @@ namespace PirnterUtility
             // "00:11:22:AA:BB:CC". Characters after the 12th stay unchanged, and fewer than 12
             // means no match and no colons.
             string result = Regex.Replace(macStr, re, replacement);
-            enqueryBTMAC.BtMacTxt.Text = result;
-            windowInitial(enqueryBTMAC);
+            enquiryBTMAC.BtMacTxt.Text = result;
+            windowInitial(enquiryBTMAC);
         }
 
         public void BTNameCompare(byte[] data)
@@ -570,7 +570,7 @@ namespace PirnterUtility
         private void queryBASResult(string result)
         {
 
-            BasDialg bas = new BasDialg();
+            BasDialog bas = new BasDialog();
             // Each storage type is reported by whether its digit appears anywhere in the reply.
             // For example, "02" marks DRAM and NAND as present and Flash as absent.
             if (result.Contains("0"))

@@ -93,7 +93,7 @@ namespace PirnterUtility
                             {
                                 startTimer();
                                 EnableOrDisableBtn(false);
-                                AlernDialog mDialog = new AlernDialog();
+                                AlertDialog mDialog = new AlertDialog();
                                 windowInitial(mDialog);
                                 break;
                             }
@@ -426,7 +426,7 @@ namespace PirnterUtility
                             {
                                 startTimer();
                                 EnableOrDisableBtn(false);
-                                AlernDialog mDialog = new AlernDialog();
+                                AlertDialog mDialog = new AlertDialog();
                                 windowInitial(mDialog);
                                 break;
                             }

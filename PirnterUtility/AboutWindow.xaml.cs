@@ -3,12 +3,12 @@ using System.Windows;
 
 namespace PirnterUtility
 {
-    public partial class about_widow : Window
+    public partial class AboutWindow : Window
     {
         /// <summary>
         /// The version shown is the one built into this assembly.
         /// </summary>
-        public about_widow()
+        public AboutWindow()
         {
             InitializeComponent();
             VersionTxt.Text = Assembly.GetExecutingAssembly().GetName().Version.ToString();

@@ -3,12 +3,12 @@ using System.Windows;
 namespace PirnterUtility
 {
     /// <summary>
-    /// Shown after wireless settings were written: the printer restarts its wireless module, and
-    /// MainWindow keeps its buttons disabled until its timer runs out.
+    /// Shows which storages the printer has. The caller fills the three labels before it opens
+    /// the window.
     /// </summary>
-    public partial class AlernDialog : Window
+    public partial class BasDialog : Window
     {
-        public AlernDialog()
+        public BasDialog()
         {
             InitializeComponent();
         }

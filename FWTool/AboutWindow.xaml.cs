@@ -4,11 +4,11 @@ using System.Windows;
 namespace FWTool
 {
     /// <summary>
-    /// about_widow.xaml 的互動邏輯
+    /// AboutWindow.xaml 的互動邏輯
     /// </summary>
-    public partial class about_widow : Window
+    public partial class AboutWindow : Window
     {
-        public about_widow()
+        public AboutWindow()
         {
             InitializeComponent();
             VersionText.Text = Assembly.GetExecutingAssembly().GetName().Version.ToString();

@@ -3,12 +3,12 @@ using System.Windows;
 namespace PirnterUtility
 {
     /// <summary>
-    /// Shows which storages the printer has. The caller fills the three labels before it opens
-    /// the window.
+    /// Shown after wireless settings were written: the printer restarts its wireless module, and
+    /// MainWindow keeps its buttons disabled until its timer runs out.
     /// </summary>
-    public partial class BasDialg : Window
+    public partial class AlertDialog : Window
     {
-        public BasDialg()
+        public AlertDialog()
         {
             InitializeComponent();
         }
