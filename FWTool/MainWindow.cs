@@ -77,7 +77,6 @@ namespace FWTool
         public MainWindow()
         {
             DetectFramework();
-            frmMain = new Frame();
             InitializeComponent();
 
 
@@ -117,13 +116,13 @@ namespace FWTool
 
         private  void MainWindow_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
-            if (e.Key.ToString().Equals("F9"))
+            if (e.Key == Key.F9)
             {
                 SetMac setMac = new SetMac();
                 windowInitial(setMac);
             }
 
-            if (e.Key.ToString().Equals("Escape"))
+            if (e.Key == Key.Escape)
             {
                 if (isAbortThreadUSB == true)
                 {
@@ -795,7 +794,7 @@ namespace FWTool
         {
             byte[] buffer = new byte[524288];
             int len;
-            while ((len = input.Read(buffer, 0, 524288)) > 0)
+            while ((len = input.Read(buffer, 0, buffer.Length)) > 0)
             {
                 output.Write(buffer, 0, len);
             }
@@ -804,22 +803,18 @@ namespace FWTool
         public byte[] checkUpgradeTunnel(byte[] data)
         {
 
-            var upgdeType = Convert.ToChar(data[10]);
-
-            string upgdeType_string = upgdeType.ToString();
-
             if (rs232.IsChecked == true)
             {
-                data[10] = Encoding.ASCII.GetBytes("R")[0];
+                data[10] = (byte)'R';
             }
             else if (usb.IsChecked == true)
             {
-                data[10] = Encoding.ASCII.GetBytes("U")[0];
+                data[10] = (byte)'U';
 
             }
             else if (ethernet.IsChecked == true)
             {
-                data[10] = Encoding.ASCII.GetBytes("E")[0];
+                data[10] = (byte)'E';
             }
 
             return data;
@@ -876,21 +871,21 @@ namespace FWTool
 
             for (int i = 0; i < data.Length - 4; i++)
             {
-                if (Convert.ToChar(data[i]).ToString() == "L")
+                if (data[i] == 'L')
                 {
-                    if (Convert.ToChar(data[i + 1]).ToString() == "V")
+                    if (data[i + 1] == 'V')
                     {
-                        if (Convert.ToChar(data[i + 2]).ToString() == "E")
+                        if (data[i + 2] == 'E')
                         {
-                            if (Convert.ToChar(data[i + 3]).ToString() == "R")
+                            if (data[i + 3] == 'R')
                             {
-                                if (Convert.ToChar(data[i + 4]).ToString() == "=")
+                                if (data[i + 4] == '=')
                                 {
                                     startPosition = i + 5;
 
                                     for (int k = i + 5; k < data.Length; k++)
                                     {
-                                        if (Convert.ToChar(data[k]).ToString() == ",")
+                                        if (data[k] == ',')
                                         {
 
                                             endPosition = k - 1;
@@ -1011,17 +1006,17 @@ namespace FWTool
             {
                 for (int i = 0; i < data.Length; i++)
                 {
-                    if (Convert.ToChar(data[i]).ToString() == "M")
+                    if (data[i] == 'M')
                     {
-                        if (Convert.ToChar(data[i + 8]).ToString() == "E")
+                        if (data[i + 8] == 'E')
                         {
-                            if (Convert.ToChar(data[i + 9]).ToString() == "=")
+                            if (data[i + 9] == '=')
                             {
                                 startPosition = i + 10;
 
                                 for (int k = i + 10; k < data.Length; k++)
                                 {
-                                    if (Convert.ToChar(data[k]).ToString() == ",")
+                                    if (data[k] == ',')
                                     {
                                         endPosition = k - 1;
                                         break;
@@ -1461,7 +1456,7 @@ namespace FWTool
             });
             while ((isAbortThreadUSB == true) || (isLDFL == true) ||(binData.Length>4194304))    //Deadloop if not isLDFL
             {
-                if ((Kernel32.ReadFile((IntPtr)USBConnect.USBHandle, byteBuffer, 8, ref bytesRead, IntPtr.Zero)))
+                if ((Kernel32.ReadFile(USBConnect.USBHandle, byteBuffer, 8, ref bytesRead, IntPtr.Zero)))
                 { 
                    
                     receive_data = Encoding.Default.GetString(byteBuffer).Trim();
@@ -1555,7 +1550,6 @@ namespace FWTool
         private void SocketConnectAndSendCmd(string dataType, string sizeCmd, string dataCmd)
         {
             
-            SocketConnect ethConnect = new SocketConnect();
             int connectStatus = 0;
             if (EthIP != null && EthPort != 0)
             {
@@ -1635,7 +1629,6 @@ namespace FWTool
         }
         private void LoadLanguage(string name)
         {
-            var cultureInfo = System.Globalization.CultureInfo.CurrentCulture;
             ResourceDictionary lanResources = null;
 
             try
@@ -1695,7 +1688,7 @@ namespace FWTool
                     break;
                 default:
                     language.SelectedIndex = 2;
-                    LanguageName = "en-US";
+                    LanguageName = USRes;
                     break;
             }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using PirnterUtility.Models;
 using PirnterUtility.Tool;
 using System.Windows.Threading;
 using System.IO.Ports;
@@ -716,23 +717,23 @@ namespace PirnterUtility
       {
         switch (type)
         {
-          case 1:
+          case (int)Device.EmulationType.TEC:
             EmulationTypeCom.SelectedIndex = 0;
             break;
-          case 2:
+          case (int)Device.EmulationType.ALLGOOD:
             EmulationTypeCom.SelectedIndex = 1;
             break;
-          case 4:
+          case (int)Device.EmulationType.DATAMAX:
             EmulationTypeCom.SelectedIndex = 2;
             break;
-          case 64:
+          case (int)Device.EmulationType.ELTRON:
             EmulationTypeCom.SelectedIndex = 3;
             break;
-          case 1024:
+          case (int)Device.EmulationType.GENRIC:
             EmulationTypeCom.SelectedIndex = 4;
             break;
           //other case 
-          case 8:
+          case (int)Device.EmulationType.PNLINK:
           case 16:
           case 32:
           case 128:

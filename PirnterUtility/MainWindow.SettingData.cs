@@ -470,19 +470,19 @@ namespace PirnterUtility
                 // prior byte.
                 if (EncryptCom.SelectedIndex == 0)
                 {
-                    CIFS.usWifi_EncryptAlgorithm = System.Convert.ToByte(3);
+                    CIFS.usWifi_EncryptAlgorithm = 3;
                 }
                 else if (EncryptCom.SelectedIndex == 1)
                 {
-                    CIFS.usWifi_EncryptAlgorithm = System.Convert.ToByte(4);
+                    CIFS.usWifi_EncryptAlgorithm = 4;
                 }
                 if (AuthCom.SelectedIndex == 0)
                 {
-                    CIFS.usWifi_AuthMode = System.Convert.ToByte(2);
+                    CIFS.usWifi_AuthMode = 2;
                 }
                 else if (AuthCom.SelectedIndex == 1)
                 {
-                    CIFS.usWifi_AuthMode = System.Convert.ToByte(3);
+                    CIFS.usWifi_AuthMode = 3;
                 }
                 CIFS.assWifi_AP_Name = APNameTxt.Text;
                 CIFS.assAPSSID = APSSIDTxt.Text;

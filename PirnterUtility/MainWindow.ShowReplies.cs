@@ -42,7 +42,7 @@ namespace PirnterUtility
             // comes out negative.
             for (int i = 16 + addFBLen, j = 0; i < 20 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
 
             // The device sends speed as a 1-based value and the combo index is 0-based, so a raw 3
@@ -51,131 +51,131 @@ namespace PirnterUtility
             data = 0;
             for (int i = 20+addFBLen, j = 0; i < 24+addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
            
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), DensityCom,new object[] { data });
             data = 0;
             for (int i = 24 + addFBLen, j = 0; i < 28 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), ThermalModeCom,new object[] { data });
             data = 0;
             for (int i = 28 + addFBLen, j = 0; i < 32 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), DirectionCom,new object[] { data });
             data = 0;
             for (int i = 32 + addFBLen, j = 0; i < 36 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), MirrorCom, new object[] { data });
             data = 0;
             for (int i = 36 + addFBLen, j = 0; i < 40 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), ReferenceXTxt,new object[] { ChkDPIandChangePixelToUnit(data)});
             data = 0;
             for (int i = 40 + addFBLen, j = 0; i < 44 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), ReferenceYTxt,new object[] { ChkDPIandChangePixelToUnit(data)});
             data = 0;
             for (int i = 44 + addFBLen, j = 0; i < 48 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), DrawReverseCom,new object[] { data });
             data = 0;
             for (int i = 48 + addFBLen, j = 0; i < 52 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), TypeCom,new object[] { data });
             data = 0;
             for (int i = 52 + addFBLen, j = 0; i < 56 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), LabelTypeCom,new object[] { data});
             data = 0;
             for (int i = 56 + addFBLen, j = 0; i < 60 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             Console.WriteLine("width:"+data);
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), LabelWidthTxt,new object[] { ChkDPIandChangePixelToUnit(data)});
             data = 0;
             for (int i = 60 + addFBLen, j = 0; i < 64 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             Console.WriteLine("height:" + data);
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), LabelHeightTxt,new object[] { ChkDPIandChangePixelToUnit(data)});
             data = 0;
             for (int i = 64 + addFBLen, j = 0; i < 68 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), GapDistanceTxt,new object[] { ChkDPIandChangePixelToUnit(data)});
             data = 0;
             for (int i = 68 + addFBLen, j = 0; i < 72 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), GapOffsetTxt,new object[] { ChkDPIandChangePixelToUnit(data)});
             data = 0;
             for (int i = 72 + addFBLen, j = 0; i < 76 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), BLineThicknessTxt,new object[] { ChkDPIandChangePixelToUnit(data)});
             data = 0;
             for (int i = 76 + addFBLen, j = 0; i < 80 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), BLineFeedLenTxt,new object[] { ChkDPIandChangePixelToUnit(data)});
             data = 0;
             for (int i = 80 + addFBLen, j = 0; i < 84 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), ContinueOffsetTxt,new object[] { ChkDPIandChangePixelToUnit(data)});
             data = 0;
             for (int i = 84 + addFBLen, j = 0; i < 88 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveMessageUIUpdateDelegate(ReceiveMessageUIUpdate), CutNumberTxt,new object[] { data.ToString()});
             data = 0;
             for (int i = 88 + addFBLen, j = 0; i < 92 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), CutActionCom,new object[] {data});
             data = 0;
             for (int i = 92 + addFBLen, j = 0; i < 96 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), CutModeCom,new object[] { data});
             // Bytes 96..99 (plus addFBLen) are not read here. The next field starts at 100.
             data = 0;
             for (int i = 100 + addFBLen, j = 0; i < 104 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), PostPrintActionCom,new object[] { data});
             data = 0;
             for (int i = 104+addFBLen, j = 0; i < 108+addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), OnDemandCom,new object[] { data});
 
@@ -184,7 +184,7 @@ namespace PirnterUtility
             data = 0;
             for (int i = 224+addFBLen, j = 0; i < 228+addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), CoverCloseAutoFeedCom,new object[] { data });
             data = 0;
@@ -196,7 +196,7 @@ namespace PirnterUtility
                 // buttons.
                 for (int i = 324 + addFBLen, j = 0; i < 328 + addFBLen; i++, j++)
                 {
-                    data |= (int)buffer[i] << (j * 8);
+                    data |= buffer[i] << (j * 8);
                 }
                 this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), ReverseSensorCom, new object[] { data });
                 data = 0;
@@ -252,7 +252,7 @@ namespace PirnterUtility
             int data = 0;
             for (int i = 0 + addFBLen, j = 0; i < 4 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
            
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), AutoRefLevelCom,new object[] { data});
@@ -260,7 +260,7 @@ namespace PirnterUtility
             data = 0;
             for (int i = 4 + addFBLen, j = 0; i < 8 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
 
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), AutoSeeLevelCom, new object[] { data });
@@ -268,7 +268,7 @@ namespace PirnterUtility
             data = 0;
             for (int i = 8 + addFBLen, j = 0; i < 12 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
 
             // As with speed, the emit levels come 1-based from the device and are shifted down by
@@ -278,7 +278,7 @@ namespace PirnterUtility
             data = 0;
             for (int i = 12 + addFBLen, j = 0; i < 16 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
 
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), ManSeeEmitLevelCom, new object[] { data-1 });
@@ -286,7 +286,7 @@ namespace PirnterUtility
             data = 0;
             for (int i = 16 + addFBLen, j = 0; i < 20 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
 
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), ManRefReadLevelCom, new object[] { data });
@@ -294,7 +294,7 @@ namespace PirnterUtility
             data = 0;
             for (int i = 20 + addFBLen, j = 0; i < 24 + addFBLen; i++, j++)
             {
-                data |= (int)buffer[i] << (j * 8);
+                data |= buffer[i] << (j * 8);
             }
 
             this.Dispatcher.Invoke(DispatcherPriority.Background, new ReceiveComboboxUIUpdateDelegate(ReceiveComboboxUIUpdate), ManSeeReadLevelCom, new object[] { data });

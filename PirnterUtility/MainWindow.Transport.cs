@@ -13,6 +13,7 @@ using System.IO.Ports;
 using Microsoft.Win32;
 
 using PirnterUtility.Tool;
+using PirnterUtility.Struct.GenericSettings;
 using System.Net.Sockets;
 using System.Timers;
 using System.Windows.Interop;
@@ -530,15 +531,15 @@ namespace PirnterUtility
                                     Console.WriteLine("result:" + Encoding.Default.GetString(SocketConnect.mReceiveData));
                                     if (dataType == "PI")
                                     {
-                                        SetPIColumnData(SocketConnect.mReceiveData, 3);
+                                        SetPIColumnData(SocketConnect.mReceiveData, (int)Offset.Index);
                                     }
                                     else if (dataType == "GN")
                                     {
-                                        SetGNColumnData(SocketConnect.mReceiveData, 3);
+                                        SetGNColumnData(SocketConnect.mReceiveData, (int)Offset.Index);
                                     }
                                     else if (dataType == "SENSOR")
                                     {
-                                        SetSensorColumnData(SocketConnect.mReceiveData, 3);
+                                        SetSensorColumnData(SocketConnect.mReceiveData, (int)Offset.Index);
                                     }
                                     else if (dataType == "DV")
                                     {
