@@ -118,8 +118,7 @@ namespace FWTool
         {
             if (e.Key == Key.F9)
             {
-                SetMac setMac = new SetMac();
-                windowInitial(setMac);
+                windowInitial(new SetMac());
             }
 
             if (e.Key == Key.Escape)
@@ -287,8 +286,7 @@ namespace FWTool
 
         private void AboutButton_Click(object sender, RoutedEventArgs e)
         {
-            AboutWindow aboutWindow = new AboutWindow();
-            windowInitial(aboutWindow);
+            windowInitial(new AboutWindow());
         }
 
         private void ExitButton_Click(object sender, RoutedEventArgs e)

@@ -254,7 +254,7 @@ namespace PirnterUtility
             }
         }
         //切換埠 初始化並更新所有資料 refresh窗體
-        private void ConnectType_SelectionChanged(object sender, RoutedEventArgs e)
+        private void ConnectType_Checked(object sender, RoutedEventArgs e)
         {
             if (USBRadio.IsChecked == true)
             {

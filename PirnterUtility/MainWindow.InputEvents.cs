@@ -644,7 +644,7 @@ namespace PirnterUtility
       window.ShowDialog();
     }
 
-    private void CharBitCom_Selected(object sender, RoutedEventArgs e)
+    private void CharBitCom_SelectionChanged(object sender, RoutedEventArgs e)
     {
       // Swapping the source list can leave nothing selected. The check below then falls back to
       // the first code page, so a code page is always set once a list is loaded.

@@ -349,7 +349,7 @@ namespace PirnterUtility
             LcdLanLab = AddTo(sysRightLabels, new Label());
             LcdLanLab.Content = "LCD Language";
             SysPanelRight = new StackPanel();
-            CharBitCom = AddComboBox(SysPanelRight, CharBitCom_Selected);
+            CharBitCom = AddComboBox(SysPanelRight, CharBitCom_SelectionChanged);
             CodePageCom = AddComboBox(SysPanelRight, null);
             KBDLanCom = AddComboBox(SysPanelRight, null);
             LcdLanCom = AddComboBox(SysPanelRight, null);
@@ -596,7 +596,7 @@ namespace PirnterUtility
             // fires only when a radio becomes selected, so switching from one type to another
             // raises the handler once, for the newly checked radio.
             var radio = AddTo(panel, new RadioButton { GroupName = "ConnectType" });
-            radio.Checked += ConnectType_SelectionChanged;
+            radio.Checked += ConnectType_Checked;
             return radio;
         }
 

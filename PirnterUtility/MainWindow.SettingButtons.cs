@@ -324,8 +324,7 @@ namespace PirnterUtility
         private void AboutButton_Click(object sender, RoutedEventArgs e)
         {
             // windowInitial is used to open every helper window from this file.
-            AboutWindow widowAbout = new AboutWindow();
-            windowInitial(widowAbout);
+            windowInitial(new AboutWindow());
         }
 
         private void ExitButton_Click(object sender, RoutedEventArgs e)
@@ -340,28 +339,24 @@ namespace PirnterUtility
         //Search ip
         private void ScanDeviceBtn_Click(object sender, RoutedEventArgs e)
         {
-            WifiSearch widowWifiSearch = new WifiSearch();
-            windowInitial(widowWifiSearch);
-            ConnectType_SelectionChanged(WIFIRadio, null);
+            windowInitial(new WifiSearch());
+            ConnectType_Checked(WIFIRadio, null);
         }
         //Connect Setting
         private void ConnectSettingBtn_Click(object sender, RoutedEventArgs e)
         {
-            ConnectSettings widowConnectSettings = new ConnectSettings();
-            windowInitial(widowConnectSettings);
+            windowInitial(new ConnectSettings());
         }
 
         private void UnitChangeToolBtn_Click(object sender, RoutedEventArgs e)
         {
-            UnitConverter widowUnitConverter = new UnitConverter();
-            windowInitial(widowUnitConverter);
+            windowInitial(new UnitConverter());
         }
         //ip工具
         private void ScanEthernetBtn_Click(object sender, RoutedEventArgs e)
         {
-            UDPSearch widowUDPSearch = new UDPSearch();
-            windowInitial(widowUDPSearch);
-            ConnectType_SelectionChanged(EthernetRadio, null);
+            windowInitial(new UDPSearch());
+            ConnectType_Checked(EthernetRadio, null);
         }
 
 

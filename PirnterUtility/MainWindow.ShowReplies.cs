@@ -204,11 +204,11 @@ namespace PirnterUtility
             catch
             {
             }
-            // isReadGNData is set before isEnabledLengthColumn runs, so that check already sees
+            // isReadGNData is set before enableLengthColumn runs, so that check already sees
             // the data as loaded.
             isReadGNData = true;
             this.Dispatcher.Invoke(DispatcherPriority.Background, new EnableOrDisableBtnDelegate(EnableOrDisableBtn), true);
-            isEnabledLengthColumn();
+            enableLengthColumn();
             // Dispatcher.Invoke is synchronous, so this message only appears after every field
             // above has been pushed to the UI.
             this.Dispatcher.Invoke(DispatcherPriority.Background, new MessageBoxUIUpdateDelegate(MessageBoxUIUpdate), FindResource("LoadOK") as string);

@@ -43,8 +43,7 @@ namespace PirnterUtility
                     break;
             }
 
-            WifiDefaultTimer win = new WifiDefaultTimer();
-            windowInitial(win);
+            windowInitial(new WifiDefaultTimer());
         }
         private void CompareBTBtn_Click(object sender, RoutedEventArgs e)
         {
@@ -178,7 +177,7 @@ namespace PirnterUtility
                     isReadGNData = true;
                     if (isReadGNData)
                         WriteGNBtn.IsEnabled = true;
-                    isEnabledLengthColumn();
+                    enableLengthColumn();
                 }
                 else
                     System.Windows.MessageBox.Show(this.FindResource("GNSettingEmpty") as string);
@@ -435,8 +434,7 @@ namespace PirnterUtility
 
         private void FormatDiskBtn_Click(object sender, RoutedEventArgs e)
         {
-            PrinterUtility.ChkFormat win = new PrinterUtility.ChkFormat();
-            windowInitial(win);
+            windowInitial(new PrinterUtility.ChkFormat());
             if (isFormat)
             {
                 switch (DeviceType)

@@ -823,10 +823,10 @@ namespace PirnterUtility
             }
 
 
-            isOptionDeviceBtnEnabled(isBluetoothEnable, isWifiEnabled, isEthernetEnabled);
+            setOptionDeviceBtnEnabled(isBluetoothEnable, isWifiEnabled, isEthernetEnabled);
         }
 
-        private void isOptionDeviceBtnEnabled(bool isBlueEnabled,bool isWifiEnabled,bool isEthernetEnabled)
+        private void setOptionDeviceBtnEnabled(bool isBlueEnabled,bool isWifiEnabled,bool isEthernetEnabled)
         {
             //enable bluetooth button
             QueryBTMacBtn.IsEnabled = isBlueEnabled;

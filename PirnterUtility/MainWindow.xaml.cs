@@ -50,7 +50,7 @@ namespace PirnterUtility {
       
             // Writing GN settings is off until data has been read.
             WriteGNBtn.IsEnabled = false;            
-            isOptionDeviceBtnEnabled(false, false, false);    
+            setOptionDeviceBtnEnabled(false, false, false);    
         }
 
         private void WindowThd_ContentRendered(object sender, EventArgs e) {
@@ -451,7 +451,7 @@ namespace PirnterUtility {
         }
 
         //读取完GN缓存数据后，启动【长度 列】下的文本框
-        private void isEnabledLengthColumn() {
+        private void enableLengthColumn() {
             // The length column stays disabled until the GN data has been read, so no values are
             // edited before the printer's values are loaded.
             if (isReadGNData) {

@@ -113,7 +113,7 @@ namespace PrinterTools.Tests
         public void DeviceListFollowsConnectionTypeAndUsbPlugEvents()
         {
             var viewmodel = new DeviceViewModel();
-            // ConnectType_SelectionChanged on USB: the linked printers are added, then shown.
+            // ConnectType_Checked on USB: the linked printers are added, then shown.
             var deviceList = new List<Device>
             {
                 new Device { DeviceType = "usb", USBisLinked = true, USBPortDescription = "Label printer", USBPortName = "USB001" },
